@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class KilAudio : MonoBehaviour {
+
+	public AudioSource Attack;
+	public AudioSource patoboxHit;
+	public AudioSource cheerSound;
+	public AudioReverbFilter filter;
+	public AudioClip[] hits,hitsPato,attacks;
+
+	/// <summary>
+	/// Stops first so a new hit restarts cleanly; hits must hold at least one clip or the index
+	/// throws.
+	/// </summary>
+	public void PlayHit()
+	{
+		Attack.Stop();
+		int idHit=Random.Range(0,hits.Length);
+		Attack.clip=hits[idHit];
+		Attack.Play();
+	}
+
+	public void PlayBlock()
+	{
+		Attack.clip=attacks[0];
+		Attack.Play();
+	}
+
+	/// <summary>
+	/// Names are inverted: StartFilter disables the reverb and StopFilter enables it.
+	/// </summary>
+	public void StartFilter()
+	{
+		filter.enabled = false;
+	}
+	public void StopFilter()
+	{
+		filter.enabled = true;
+	}
+}

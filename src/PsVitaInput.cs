@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No members. It adds no input handling.
+/// </summary>
+public class PsVitaInput : MonoBehaviour {
+}
