@@ -139,7 +139,7 @@ public class DocumentsView : MonoBehaviour {
         
         Text text = images[0].transform.GetChild(0).GetComponent<Text>();
         // Documents get a tall text box and notes a short one; other types keep the previous size.
-        if (_iDoc.typeOfDcoument == GlobalValues.TypeOfDocument.Documento)
+        if (_iDoc.typeOfDcoument == GlobalValues.TypeOfDocument.Hoja)
         {
             text.rectTransform.sizeDelta = new Vector2(600f, 800f);
         }

@@ -8,7 +8,7 @@ public class Enemy : MonoBehaviour {
 
 	public GameObject player;
 
-	protected enum Enemystate{ Relax, Normal,Angry}
+	protected enum Enemystate{ Relax, Normal,Angry, Victory}
 
 	protected FightingState fightingStatePlayer;
 

@@ -90,7 +90,7 @@ public class PCInput : MonoBehaviour {
 	 /// </summary>
 	 public void MiInput(GlobalValues.Gamestate _state){
 		 //menu
-		if(_state == GlobalValues.Gamestate.Menu){
+		if(_state == GlobalValues.Gamestate.Explorando){
 			// Holding Start and Back together restarts from the splash screen in every state. The
 			// return stops any other handling after the reset.
 			if(XCI.GetButton(XboxButton.Start) && XCI.GetButton(XboxButton.Back)){

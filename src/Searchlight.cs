@@ -42,7 +42,7 @@ public class Searchlight : MonoBehaviour {
         // A random 0.5 to 1.5 s delay keeps the lights from sweeping in sync.
         yield return new WaitForSeconds(Random.Range(0.5f, 1.5f));
         
-        if (eje == GlobalValues.Eje.YPos || eje == GlobalValues.Eje.ZFromTop || eje == GlobalValues.Eje.Radial) {
+        if (eje == GlobalValues.Eje.XFromTop || eje == GlobalValues.Eje.ZFromTop || eje == GlobalValues.Eje.Radial) {
             ray = new Ray(transform.position, -Vector3.up);
             // The hit is not checked. If nothing lies below, hit.collider is null and the next
             // line throws.
