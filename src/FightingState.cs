@@ -494,7 +494,12 @@ public class FightingState : MonoBehaviour , IPlayerInput, IHealthSystem, IDamag
 
     public virtual void ILost()
     {
-        enemy.PierdePato();
+        if (enemy != null)
+            enemy.PierdePato();
+        foreach (Pizzicanatra pizzi in FindObjectsOfType<Pizzicanatra>())
+            pizzi.PierdePato();
+        foreach (Enemy boss in FindObjectsOfType<Enemy>())
+            boss.BattleWon();
     }
 
     public void ActiveHealthGate(bool value)
