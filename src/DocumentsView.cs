@@ -108,11 +108,11 @@ public class DocumentsView : MonoBehaviour {
     }
 
     /// <summary>
-    /// Needs at least two sprites, and activeImage must be 0, or the second slot index is out of
-    /// range.
+    /// Needs at least two sprites.
     /// </summary>
     public void SetViewData(InteractiveDocument _iDoc,Sprite[] _sprites)
     {
+        activeImage = 0;
         imageSprites.Clear();
         iDoc = _iDoc;
         for (int i = 0; i < _sprites.Length; i++)
