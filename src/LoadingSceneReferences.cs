@@ -43,7 +43,7 @@ public class LoadingSceneReferences : MonoBehaviour
 
 		switch(actualScene)
 		{
-		// Menu and LockerTutorial get random panels. Intro2 and Denscity_Floor1 get fixed sets.
+		// Menu and LockerTutorial get random panels. Intro2 and Denscity_Floor1Base get fixed sets.
 		case GlobalValues.ScenesNames.Menu:
 			vinetaA.sprite = RandomSprite('A');
 			vinetaB.sprite = RandomSprite('B');
@@ -59,7 +59,7 @@ public class LoadingSceneReferences : MonoBehaviour
 			vinetaB.sprite = vinetaFloor1.vinetaB;
 			vinetaD.sprite = vinetaFloor1.vinetaD;
 			break;
-		case GlobalValues.ScenesNames.Denscity_Floor1:
+		case GlobalValues.ScenesNames.Denscity_Floor1Base:
 			vinetaA.sprite = vinetaPizzi.vinetaA;
 			vinetaB.sprite = vinetaPizzi.vinetaB;
 			vinetaD.sprite = vinetaPizzi.vinetaD;

@@ -59,12 +59,13 @@ public class MusicManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fades the playing track out while the requested one fades in; the track already playing is
-    /// left alone.
+    /// Fades the playing track out while the requested one fades in; the track already playing (or
+    /// already fading in) is left alone.
     /// </summary>
     public void CrossAudioPlayMusic(GlobalValues.Musica _musica)
     {
-        if (musicaActual.isPlaying && musicaActual.clip == musica[(int)_musica])
+        AudioSource sonando = isCrossFading ? musicaSiguiente : musicaActual;
+        if (sonando.isPlaying && sonando.clip == musica[(int)_musica])
             return;
 
         StopAllCoroutines();
