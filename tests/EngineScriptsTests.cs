@@ -1,0 +1,83 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The small scripts that only set engine state, each on an object as its scene holds it.</summary>
+public class EngineScriptsTests
+{
+    static T Make<T>(string name, System.Action<GameObject, T> set) where T : Component
+    {
+        GameObject go = Host.Make(name);
+        T c = go.AddComponent<T>();
+        set(go, c);
+        go.SetActive(true);
+        return c;
+    }
+
+    [Fact]
+    public void TexturePackerPacksItsTexturesIntoOneAtlas()
+    {
+        Player.Reset();
+        TexturePacker packer = Make<TexturePacker>("Atlas", (go, p) => p.atlasTextures = new[] { new Texture2D(64, 32), new Texture2D(32, 32) });
+        Player.Frame();
+        Rect a = packer.rects[0], b = packer.rects[1];
+        Assert.Equal(2 * b.width, a.width, 4);
+        Assert.True(a.x + a.width <= b.x || b.x + b.width <= a.x || a.y + a.height <= b.y || b.y + b.height <= a.y);
+        Assert.All(packer.rects, r => Assert.True(r.x >= 0 && r.y >= 0 && r.x + r.width <= 1 && r.y + r.height <= 1));
+    }
+
+    [Fact]
+    public void SphereMirrorFlipsItsMeshUVs()
+    {
+        Player.Reset();
+        var mesh = new Mesh { uv = new[] { new Vector2(0.25f, 0.5f), new Vector2(1, 0) } };
+        Make<SphereMirror>("Sphere", (go, s) => go.AddComponent<MeshFilter>().mesh = mesh);
+        Player.Frame();
+        Assert.Equal(new[] { new Vector2(0.75f, 0.5f), new Vector2(0, 0) }, mesh.uv);
+    }
+
+    [Fact]
+    public void SearchAllAnimatorsStopsAndRestartsAllButThePauseOnes()
+    {
+        Player.Reset();
+        Animator fighter = Host.Add<Animator>("Fighter");
+        Animator pauseGloves = Host.Add<Animator>("Gloves");
+        pauseGloves.tag = "Pausa";
+        Host.Add<SearchAllAnimators>("SearchAllAnimators");
+
+        SearchAllAnimators.Instance.StopsAnimators();
+        Assert.Equal(new[] { 0f, 1f }, new[] { fighter.speed, pauseGloves.speed });
+        SearchAllAnimators.Instance.PlayAnimators();
+        Assert.Equal(1f, fighter.speed);
+    }
+
+    [Fact]
+    public void TheOtherSmallScriptsRunOnce()
+    {
+        Player.Reset();
+        MeshRenderer quad = Make<SortingLayerExposer>("Quad", (go, s) => { go.AddComponent<MeshRenderer>(); s.SortingLayerName = "Foreground"; s.SortingOrder = 3; }).GetComponent<MeshRenderer>();
+        Camera cam = Make<EnableCameraDepthInForward>("Camera", (go, e) => go.AddComponent<Camera>()).GetComponent<Camera>();
+        ParticleSystem blood = Make<particle_bloodSplatter>("Blood", (go, p) => go.AddComponent<ParticleSystem>()).GetComponent<ParticleSystem>();
+        Sprite[] caras = Enumerable.Range(0, 12).Select(i => new Sprite()).ToArray();
+        SpriteRenderer face = Make<FaceNPC>("Face", (go, f) => { go.AddComponent<SpriteRenderer>(); f.caras = caras; f.tipoPersona = 2; }).GetComponent<SpriteRenderer>();
+        Text debug = Host.Add<Text>("Debug");
+        JoystickCheck check = Make<JoystickCheck>("JoystickCheck", (go, j) => j.debugText = debug);
+        GameObject tilesGo = Host.Make("Tiles");
+        tilesGo.SetActive(true);
+        Transform tiles = tilesGo.transform;
+        MeshRenderer tile = Host.Add<MeshRenderer>("Tile", tiles);
+        var lightsOn = new Material();
+        Make<InteractiveRoom>("Room", (go, r) => { r.floorTiles = tiles; r.floor_lightsOn = lightsOn; });
+        Input.SetJoystickNames("Controller (XBOX 360 For Windows)");
+
+        Player.Run(8f);
+        InteractiveRoom.Instance.LightsOn();
+        Assert.Equal(("Foreground", 3), (quad.sortingLayerName, quad.sortingOrder));
+        Assert.Equal(DepthTextureMode.Depth, cam.depthTextureMode);
+        Assert.InRange(blood.textureSheetAnimation.cycleCount, 1, 4);
+        Assert.Contains(face.sprite, new[] { caras[8], caras[9], caras[11] });
+        Assert.True(check.CheckForJoystick(JoystickCheck.Joystick.Xbox360));
+        Assert.Same(lightsOn, tile.material);
+    }
+}
