@@ -36,7 +36,7 @@ public class BombaV : MonoBehaviour {
     
     private void OnPlayerAttack(GlobalValues.PlayerInputs _playerInput)
     {
-        if (myState == EstadoBomba.CanPunch)
+        if (myState == EstadoBomba.Activo)
         {
             // Down directions take a plain punch and up directions the forward-plus-punch
             // combination, on the same side.
