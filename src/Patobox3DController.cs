@@ -365,9 +365,7 @@ public class Patobox3DController : MonoBehaviour {
         if (!delayFootstep && Random.Range(0,10)<= 0.5f)
         {
             myAudio.pitch = 1;
-            // The int Range excludes its upper bound, so the last clip in stepSounds is never
-            // chosen.
-            myAudio.clip = stepSounds[Mathf.RoundToInt(Random.Range(0, stepSounds.Length-1))];
+            myAudio.clip = stepSounds[Mathf.RoundToInt(Random.Range(0, stepSounds.Length))];
             myAudio.Play();
 
             StartCoroutine(DelayFootstep());

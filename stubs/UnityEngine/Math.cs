@@ -197,7 +197,8 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin { get; set; }
-        public Vector3 direction { get; set; }
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        Vector3 dir;
+        public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
     }
 }
