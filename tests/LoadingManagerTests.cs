@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Scenes = GlobalValues.ScenesNames;
+using Names = GlobalValues.ScenesNames;
 
 public class LoadingManagerTests
 {
@@ -13,7 +13,7 @@ public class LoadingManagerTests
     VinetasData floor1, pizzi;
 
     /// <summary>The managers, then the first scene; every scene holds one object, Loading its references.</summary>
-    LoadingManager Boot(Scenes first)
+    LoadingManager Boot(Names first)
     {
         Player.Reset();
         Host.Managers();
@@ -54,12 +54,12 @@ public class LoadingManagerTests
     [Fact]
     public void FadeLoadChangesSceneWhileIsLoadingStaysTrue()
     {
-        LoadingManager lm = Boot(Scenes.Intro1);
-        lm.Load(Scenes.Menu, LoadingManager.LoadingType.Fade);
+        LoadingManager lm = Boot(Names.Intro1);
+        lm.Load(Names.Menu, LoadingManager.LoadingType.Fade);
         for (int i = 0; i < 600 && !objs.ContainsKey("Menu"); i++)
         {
             Assert.True(lm.isLoading);
-            if (i == 5) lm.Load(Scenes.Creditos, LoadingManager.LoadingType.Comic); // the intro's own timer after a skip: ignored
+            if (i == 5) lm.Load(Names.Creditos, LoadingManager.LoadingType.Comic); // the intro's own timer after a skip: ignored
             Player.Frame();
         }
         Assert.True(objs["Intro1"] == null);
@@ -73,8 +73,8 @@ public class LoadingManagerTests
     [Fact]
     public void ComicGoesThroughTheLoadingSceneWithThePanelsOfTheSceneLeft()
     {
-        LoadingManager lm = Boot(Scenes.Intro2);
-        lm.Load(Scenes.Denscity_Floor1Base, LoadingManager.LoadingType.Comic);
+        LoadingManager lm = Boot(Names.Intro2);
+        lm.Load(Names.Denscity_Floor1Base, LoadingManager.LoadingType.Comic);
         Player.Run(3f);
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
         Assert.True(lm.isLoading);
@@ -87,7 +87,7 @@ public class LoadingManagerTests
         Assert.False(lm.isLoading);
 
         // The Pizzicanatra fight is entered from the floor (InteractiveNpc_Pizzi.cs:76).
-        lm.Load(Scenes.PeleaPizzicanatra, LoadingManager.LoadingType.Comic);
+        lm.Load(Names.PeleaPizzicanatra, LoadingManager.LoadingType.Comic);
         Player.Run(2f);
         Assert.Equal(new[] { pizzi.vinetaA, pizzi.vinetaB, pizzi.vinetaD }, Panels());
     }
@@ -95,7 +95,7 @@ public class LoadingManagerTests
     [Fact]
     public void LocalFadeCoversBeforeItClearsAndChangesNoScene()
     {
-        LoadingManager lm = Boot(Scenes.Denscity_Floor1Base);
+        LoadingManager lm = Boot(Names.Denscity_Floor1Base);
         lm.Load(LoadingManager.LoadingType.LocalFade);
         Assert.True(lm.isLoading && lm.isAnimating);
         for (int i = 0; i < 600 && lm.isAnimating; i++) Player.Frame();
@@ -108,9 +108,9 @@ public class LoadingManagerTests
     [Fact]
     public void ChunkToLoadLoadsThenUnloadsItsChunkBesideTheBaseScene()
     {
-        Boot(Scenes.Denscity_Floor1Base);
+        Boot(Names.Denscity_Floor1Base);
         GameObject go = Host.Make("ChunkTrigger");
-        ChunkToLoad trigger = go.AddComponent<ChunkToLoad>().Set("chunkToLoad", Scenes.Denscity_Floor1DangerRoom).Set("load", true);
+        ChunkToLoad trigger = go.AddComponent<ChunkToLoad>().Set("chunkToLoad", Names.Denscity_Floor1DangerRoom).Set("load", true);
         go.SetActive(true);
         BoxCollider patobox = Host.Add<BoxCollider>("Patobox");
         patobox.tag = "Patobox";

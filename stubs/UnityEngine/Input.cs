@@ -25,26 +25,26 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> toPress = new HashSet<KeyCode>(), toRelease = new HashSet<KeyCode>();
+        static readonly List<KeyValuePair<KeyCode, bool>> changes = new List<KeyValuePair<KeyCode, bool>>();
         static string[] joystickNames = new string[0];
         static Dictionary<string, KeyValuePair<KeyCode[], KeyCode[]>> axes;
 
         public static string inputString { get; private set; } = "";
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
-        public static void Press(KeyCode key) { toPress.Add(key); toRelease.Remove(key); }
-        public static void Release(KeyCode key) { toRelease.Add(key); toPress.Remove(key); }
+        public static void Press(KeyCode key) { changes.Add(new KeyValuePair<KeyCode, bool>(key, true)); }
+        public static void Release(KeyCode key) { changes.Add(new KeyValuePair<KeyCode, bool>(key, false)); }
         public static void SetJoystickNames(params string[] names) { joystickNames = names; }
 
-        internal static void Reset() { held.Clear(); down.Clear(); toPress.Clear(); toRelease.Clear(); inputString = ""; joystickNames = new string[0]; }
+        internal static void Reset() { held.Clear(); down.Clear(); changes.Clear(); inputString = ""; joystickNames = new string[0]; }
 
         internal static void BeginFrame()
         {
             down.Clear();
-            foreach (KeyCode k in toRelease) held.Remove(k);
-            foreach (KeyCode k in toPress) if (held.Add(k)) down.Add(k);
-            toPress.Clear();
-            toRelease.Clear();
+            foreach (var change in changes)
+                if (!change.Value) held.Remove(change.Key);
+                else if (held.Add(change.Key)) down.Add(change.Key);
+            changes.Clear();
             inputString = string.Concat(down.Select(Character));
         }
 

@@ -11,24 +11,24 @@ namespace XboxCtrlrInput
     public static class XCI
     {
         static readonly HashSet<XboxButton> held = new HashSet<XboxButton>(), down = new HashSet<XboxButton>();
-        static readonly HashSet<XboxButton> toPress = new HashSet<XboxButton>(), toRelease = new HashSet<XboxButton>();
+        static readonly List<KeyValuePair<XboxButton, bool>> changes = new List<KeyValuePair<XboxButton, bool>>();
         static readonly Dictionary<XboxAxis, float> axes = new Dictionary<XboxAxis, float>();
         static int plugged;
 
-        public static void Press(XboxButton button) { toPress.Add(button); toRelease.Remove(button); }
-        public static void Release(XboxButton button) { toRelease.Add(button); toPress.Remove(button); }
+        public static void Press(XboxButton button) { changes.Add(new KeyValuePair<XboxButton, bool>(button, true)); }
+        public static void Release(XboxButton button) { changes.Add(new KeyValuePair<XboxButton, bool>(button, false)); }
         public static void SetAxis(XboxAxis axis, float value) { axes[axis] = value; }
         public static void SetPluggedCtrlrs(int count) { plugged = count; }
 
-        internal static void Reset() { held.Clear(); down.Clear(); toPress.Clear(); toRelease.Clear(); axes.Clear(); plugged = 0; }
+        internal static void Reset() { held.Clear(); down.Clear(); changes.Clear(); axes.Clear(); plugged = 0; }
 
         internal static void BeginFrame()
         {
             down.Clear();
-            foreach (XboxButton b in toRelease) held.Remove(b);
-            foreach (XboxButton b in toPress) if (held.Add(b)) down.Add(b);
-            toPress.Clear();
-            toRelease.Clear();
+            foreach (var change in changes)
+                if (!change.Value) held.Remove(change.Key);
+                else if (held.Add(change.Key)) down.Add(change.Key);
+            changes.Clear();
         }
 
         public static bool GetButton(XboxButton button) { return held.Contains(button); }
