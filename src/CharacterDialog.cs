@@ -271,7 +271,7 @@ public class CharacterDialog : MonoBehaviour
         //preguntas
         if (_bloque.miTipo == BloqueInfo.Tipo.Pregunta)
         {
-            
+            respuestasActive = false;
             dsController.SetNpcQuestion(LocalizationManager.Instance.GetLocalizedValue(_bloque.npcQuestionKey));
             
             dsController.SetPatoboxSelection(LocalizationManager.Instance.GetLocalizedValue(_bloque.textKeys));
