@@ -349,7 +349,7 @@ public class Pizzicanatra : MonoBehaviour
 
 		void CheckLoopsVomita ()
 		{
-				barfLoops++;
+				loopsOler++;
 				myAnimator.SetInteger (nameIntLoops, loopsOler);
 				if (loopsOler > 5) {
 
@@ -457,7 +457,7 @@ public class Pizzicanatra : MonoBehaviour
 						Invoke (returnSpeed, 1.2f);
 						Invoke (metodoGanar, 1.2f);
 						myAnimator.speed = 0;
-						fondoC.ActivaUtensilios (currentPhase);
+						fondoC.ActivaUtensilios (currentPhase - 1);
 						estado = PizziEstados.Muerto;
 						MusicManager.Instance.SlowTheme ();
 						patoAudio.PlayCritEffect ();
