@@ -12,20 +12,9 @@ public class DocumentsItemsTests
 
     void Floor()
     {
-        Player.Reset();
-        Host.Managers();
-        GameObject pato = Host.Make("Patobox");
-        pato.tag = "Patobox";
-        pato.AddComponent<CharacterController>();
-        pato.AddComponent<Animator>();
-        pato.AddComponent<SpriteRenderer>();
-        pato.AddComponent<AudioSource>();
-        player = pato.AddComponent<Patobox3DController>();
-        pato.SetActive(true);
-
-        GameObject iconObject = Host.Make("InteractionIcon");
-        icon = iconObject.AddComponent<InteractionIcon>();
-        icon.Set("icon", iconObject.AddComponent<Image>()).Set("iconsSprites", new[] { new Sprite(), new Sprite(), new Sprite() });
+        TestFloor.Scene();
+        player = TestFloor.Pato(Vector3.zero);
+        icon = Resources.FindObjectsOfTypeAll<InteractionIcon>()[0];
 
         canvas = Host.Make("DocumentCanvas");
         canvas.AddComponent<Animator>();
