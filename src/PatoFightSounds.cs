@@ -111,8 +111,7 @@ public class PatoFightSounds : MonoBehaviour
         }
         if (audioKil != null)
         {
-            // Calls StartFilter even while stopping.
-            audioKil.StartFilter();
+            audioKil.StopFilter();
         }
         MusicManager.Instance.MusicVolumeSmooth(1, 0.5f);
         breathSound.Stop();
