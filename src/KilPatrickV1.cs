@@ -201,8 +201,6 @@ public class KilPatrickV1 : Enemy {
             Attack();
         }
         else {
-            // uppercutSequence is set to false in every SelectSequence branch, so this repeat loop
-            // only runs if it is set elsewhere.
             if (uppercutSequence) {
                 if (!activeSequence.Vulnerable) {
                     uppercutCount ++;
@@ -457,7 +455,7 @@ public class KilPatrickV1 : Enemy {
                 break;
                 case 1:
                     activeSequence = secuencia2;
-                    uppercutSequence = false;
+                    uppercutSequence = true;
                     uppercutCount = 0;
                     uppercutLimit = UnityEngine.Random.Range(2, 6);
                 break;
@@ -481,7 +479,7 @@ public class KilPatrickV1 : Enemy {
                 break;
                 case 3:
                     activeSequence = secuencia4;
-                    uppercutSequence = false;
+                    uppercutSequence = true;
                     uppercutCount = 0;
                     uppercutLimit = UnityEngine.Random.Range(3, 7);
                 break;

@@ -6,38 +6,34 @@ using UnityEngine.SceneManagement;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-/// <summary>The first boss fight (PeleaTutorial): KilPatrickIntro against the player's FightingState.</summary>
-public class PeleaTutorialTests
+/// <summary>What both KilPatrick scenes hold besides the boss (managers, pause, fades, crowd, effects,
+/// sounds, the player), fields set before one activation runs the Awakes; and the player's keys.</summary>
+class Ring
 {
-    static readonly string[] ataques = { "KillPatrick_AttackLeft", "KillPatrick_AttackRight", "KillPatrick_UppercutSlow",
-        "KillPatrick_AttackLeftFast", "KillPatrick_AttackRightFast", "KillPatrick_AttackLeftSlow",
-        "KillPatrick_AttackRightSlow", "KillPatrick_UppercutLeft", "KillPatrick_Uppercut" };
+    public readonly List<string> cargadas = new List<string>();
+    public readonly Transform raiz;
+    public readonly IntroManager intro;
+    public readonly ParticulasPeleaManager pm;
+    public readonly PatoFightSounds sonidos;
+    public readonly FightingState pato;
+    public readonly Animator patoAnim;
+    public readonly GameObject drogas, camaraPato;
 
-    readonly List<string> cargadas = new List<string>();
-    KilPatrickIntro kil;
-    Animator kilAnim, patoAnim;
-    FightingState pato;
-    PatoFightSounds sonidos;
-    ParticulasPeleaManager pm;
-    GameObject drogas, camaraPato;
-
-    static T Nuevo<T>(string name, Transform parent) where T : Component { return new GameObject(name) { transform = { parent = parent } }.AddComponent<T>(); }
+    public static T Nuevo<T>(string name, Transform parent) where T : Component { return new GameObject(name) { transform = { parent = parent } }.AddComponent<T>(); }
     static AudioSource Fuente(Transform parent) { AudioSource a = Nuevo<AudioSource>("audio", parent); a.clip = Host.Clip("audio"); return a; }
     static AudioClip[] Clips(int n) { return Enumerable.Range(0, n).Select(i => Host.Clip("clip" + i, 0.3f)).ToArray(); }
     static GameObject Apagado(string name, Transform parent) { var go = new GameObject(name) { transform = { parent = parent } }; go.SetActive(false); return go; }
 
-    /// <summary>What the PeleaTutorial scene holds, fields set before one activation runs the Awakes.</summary>
-    void Escena()
+    public Ring(string escena)
     {
         Player.Reset();
         Host.Managers();
         SceneManager.sceneLoaded += (s, m) => cargadas.Add(s.name);
-        Transform raiz = Host.Make("PeleaTutorial").transform;
+        raiz = Host.Make(escena).transform;
         PausaManager pausa = Nuevo<PausaManager>("Pausa", raiz);
         pausa.guantesAnimator = pausa.gameObject.AddComponent<Animator>();
-        IntroManager intro = Nuevo<IntroManager>("Intro", raiz);
+        intro = Nuevo<IntroManager>("Intro", raiz);
         intro.fondoNegro = intro.gameObject.AddComponent<UnityEngine.UI.Image>();
-
         CameraShake camara = Nuevo<CameraShake>("Camara", raiz);
         camara.gameObject.AddComponent<Animator>();
         camara.gameObject.AddComponent<Camera>().tag = "MainCamera";
@@ -85,18 +81,19 @@ public class PeleaTutorialTests
         pato.pManager = pm;
         pato.pSounds = sonidos;
 
-        kilAnim = Nuevo<Animator>("KilPatrick", raiz);
-        kilAnim.AddBehaviour<KillEnterIdle>();
-        Sangre("Sangre", kilAnim.transform);
-        kil = kilAnim.gameObject.AddComponent<KilPatrickIntro>();
-        kil.player = pato.gameObject; kil.iManager = intro; kil.kAudio = kAudio; kil.pAudio = sonidos; kil.pManager = pm;
-        kil.camaraPato = camaraPato = new GameObject("CamaraPato") { transform = { parent = raiz } };
-        kil.animacionDrogas = drogas = Apagado("AnimacionDrogas", raiz);
-        pato.enemy = kil;
+        camaraPato = new GameObject("CamaraPato") { transform = { parent = raiz } };
+        drogas = Apagado("AnimacionDrogas", raiz);
+    }
 
+    /// <summary>The boss's object: its animator, and its blood particle as child 0.</summary>
+    public Animator Jefe() { Animator a = Nuevo<Animator>("KilPatrick", raiz); Sangre("Sangre", a.transform); return a; }
+
+    /// <summary>The loader's activation; the host puts both fighters in idle and runs a frame (Start).</summary>
+    public void Abre(Animator jefe)
+    {
         raiz.gameObject.SetActive(true);
         patoAnim.Play("PatoBox_Idle");
-        kilAnim.Play("KillPatrick_Idle");
+        jefe.Play("KillPatrick_Idle");
         Player.Frame();
     }
 
@@ -109,7 +106,49 @@ public class PeleaTutorialTests
         return go;
     }
 
-    static void Evento(object o, string metodo) { o.GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, null); }
+    public static void Evento(object o, string metodo, params object[] args) { o.GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args); }
+
+    /// <summary>The player's key, its trigger, and the host playing that state.</summary>
+    public void Mueve(KeyCode tecla, string trigger, string estado)
+    {
+        Host.Tap(tecla);
+        Assert.True(patoAnim.GetBool(trigger));
+        patoAnim.ResetTrigger(trigger);
+        patoAnim.Play(estado);
+    }
+
+    /// <summary>A punch (Z): the clip's ParticulaHit event reports it to the boss.</summary>
+    public void Golpe() { Mueve(KeyCode.Z, "NPunchLeft", "PatoBox_Idle"); pato.ParticulaHit(); }
+
+    public static void Hasta(System.Func<bool> hecho, System.Action paso, int veces = 30)
+    {
+        for (int i = 0; !hecho(); i++) { Assert.True(i < veces, "never reached"); paso(); }
+    }
+}
+
+/// <summary>The first boss fight (PeleaTutorial): KilPatrickIntro against the player's FightingState.</summary>
+public class PeleaTutorialTests
+{
+    static readonly string[] ataques = { "KillPatrick_AttackLeft", "KillPatrick_AttackRight", "KillPatrick_UppercutSlow",
+        "KillPatrick_AttackLeftFast", "KillPatrick_AttackRightFast", "KillPatrick_AttackLeftSlow",
+        "KillPatrick_AttackRightSlow", "KillPatrick_UppercutLeft", "KillPatrick_Uppercut" };
+
+    Ring r;
+    KilPatrickIntro kil;
+    Animator kilAnim;
+
+    void Escena()
+    {
+        r = new Ring("PeleaTutorial");
+        kilAnim = r.Jefe();
+        kilAnim.AddBehaviour<KillEnterIdle>();
+        kil = kilAnim.gameObject.AddComponent<KilPatrickIntro>();
+        kil.player = r.pato.gameObject; kil.iManager = r.intro; kil.kAudio = r.sonidos.audioKil; kil.pAudio = r.sonidos; kil.pManager = r.pm;
+        kil.camaraPato = r.camaraPato; kil.animacionDrogas = r.drogas;
+        r.pato.enemy = kil;
+        r.Abre(kilAnim);
+    }
+
     bool En(string estado) { return kilAnim.GetCurrentAnimatorStateInfo(0).IsName(estado); }
     float VidaKil { get { return (float)kil.Get("life"); } }
 
@@ -120,23 +159,11 @@ public class PeleaTutorialTests
         kilAnim.GetBehaviour<KillEnterIdle>().OnStateEnter(kilAnim, kilAnim.GetCurrentAnimatorStateInfo(0), 0);
     }
 
-    /// <summary>The player's key, its trigger, and the host playing that state.</summary>
-    void Mueve(KeyCode tecla, string trigger, string estado)
-    {
-        Host.Tap(tecla);
-        Assert.True(patoAnim.GetBool(trigger));
-        patoAnim.ResetTrigger(trigger);
-        patoAnim.Play(estado);
-    }
-
-    /// <summary>A punch (Z): the clip's ParticulaHit event reports it to the boss.</summary>
-    void Golpe() { Mueve(KeyCode.Z, "NPunchLeft", "PatoBox_Idle"); pato.ParticulaHit(); }
-
     /// <summary>The boss's hit clip ends (after any crit freeze): dizzy loop until Loops reaches 3, then idle.</summary>
     void FinGolpe()
     {
         if (kilAnim.speed == 0) Player.Run(1.2f);
-        Evento(kil, "GetHitBlood");
+        Ring.Evento(kil, "GetHitBlood");
         Player.Run(0.2f);
         if (kilAnim.GetInteger("Loops") >= 3) Idle(); else kilAnim.Play("KillPatrick_Dizzy");
     }
@@ -146,45 +173,40 @@ public class PeleaTutorialTests
     {
         for (float t = 0; !ataques.Any(En); t += 1 / 60f) { Assert.True(t < 30, "no attack"); Player.Frame(); }
         string clip = ataques.First(En);
-        if (tecla == KeyCode.LeftArrow) Mueve(tecla, "DodgeLeft", "PatoBox_DodgeLeft");
-        if (tecla == KeyCode.DownArrow) Mueve(tecla, "Block", "PatoBox_Block");
-        Evento(kil, clip.Contains("Uppercut") ? "ChecaCritEasy" : "ChecaGolpeEasy");
-        patoAnim.Play("PatoBox_Idle");
-        Evento(kil, "setVulnerable");
-        for (int i = 0; contraataca && i < 4; i++) { Golpe(); if (VidaKil < 50) return; FinGolpe(); }
+        if (tecla == KeyCode.LeftArrow) r.Mueve(tecla, "DodgeLeft", "PatoBox_DodgeLeft");
+        if (tecla == KeyCode.DownArrow) r.Mueve(tecla, "Block", "PatoBox_Block");
+        Ring.Evento(kil, clip.Contains("Uppercut") ? "ChecaCritEasy" : "ChecaGolpeEasy");
+        r.patoAnim.Play("PatoBox_Idle");
+        Ring.Evento(kil, "setVulnerable");
+        for (int i = 0; contraataca && i < 4; i++) { r.Golpe(); if (VidaKil < 50) return; FinGolpe(); }
         if (contraataca) return;                               // the hits cut the clip short
         Player.Run(0.2f);
-        if (En(clip)) { Evento(kil, "setVulnerable"); Idle(); }
-    }
-
-    static void Hasta(System.Func<bool> hecho, System.Action paso)
-    {
-        for (int i = 0; !hecho(); i++) { Assert.True(i < 30, "never reached"); paso(); }
+        if (En(clip)) { Ring.Evento(kil, "setVulnerable"); Idle(); }
     }
 
     [Fact]
     public void CountersBringTheBossToPhaseOneAndLettingItsAttacksLandLosesTheFightToIntro2()
     {
         Escena();
-        Hasta(() => VidaKil < 50, () => Ataque(KeyCode.LeftArrow, contraataca: true));
-        Assert.Equal(100, pato.Life);
+        Ring.Hasta(() => VidaKil < 50, () => Ataque(KeyCode.LeftArrow, contraataca: true));
+        Assert.Equal(100, r.pato.Life);
         Assert.Equal(0f, kilAnim.speed);                       // the crit freeze
         FinGolpe();
         Player.Run(4f);
-        Assert.True(drogas.activeSelf);                        // the intermission cutscene
-        Assert.False(camaraPato.activeSelf);
+        Assert.True(r.drogas.activeSelf);                      // the intermission cutscene
+        Assert.False(r.camaraPato.activeSelf);
         Player.Run(10f);
-        Assert.True(camaraPato.activeSelf && pm.blur.enabled);
+        Assert.True(r.camaraPato.activeSelf && r.pm.blur.enabled);
 
-        Hasta(() => pato.HealthGate, () => Ataque());          // phase 1: the attacks land
-        Assert.Equal(1, pato.Life);
-        Assert.True(pm.damageSpritesPato.activeSelf && pm.efectoHealthGate.activeSelf);
-        Assert.True(sonidos.breathSound.isPlaying && sonidos.hearthSound.isPlaying);
+        Ring.Hasta(() => r.pato.HealthGate, () => Ataque());     // phase 1: the attacks land
+        Assert.Equal(1, r.pato.Life);
+        Assert.True(r.pm.damageSpritesPato.activeSelf && r.pm.efectoHealthGate.activeSelf);
+        Assert.True(r.sonidos.breathSound.isPlaying && r.sonidos.hearthSound.isPlaying);
         Assert.Equal(0.3f, (float)MusicManager.Instance.Get("volumen"));
         Ataque();                                              // a hit inside the window is the defeat
         Assert.True(En("KillPatrick_Victory"));
         Player.Run(4.2f);
-        Assert.Equal(new[] { "Intro2" }, cargadas);
+        Assert.Equal(new[] { "Intro2" }, r.cargadas);
     }
 
     [Fact]
@@ -193,27 +215,27 @@ public class PeleaTutorialTests
         Escena();
         Ataque(KeyCode.LeftArrow);
         Ataque(KeyCode.DownArrow);
-        Assert.Equal(100, pato.Life);
-        Assert.True(sonidos.damageSound.clip == sonidos.block);
+        Assert.Equal(100, r.pato.Life);
+        Assert.True(r.sonidos.damageSound.clip == r.sonidos.block);
         Ataque();
-        Assert.True(pato.Life < 100);
+        Assert.True(r.pato.Life < 100);
     }
 
     [Fact]
     public void SurvivingTheLastChanceWindowRestores70AndAPhaseZeroDefeatReloadsTheFight()
     {
         Escena();
-        Hasta(() => pato.HealthGate, () => Ataque());
-        Assert.False(sonidos.audioKil.filter.enabled);
+        Ring.Hasta(() => r.pato.HealthGate, () => Ataque());
+        Assert.False(r.sonidos.audioKil.filter.enabled);
         for (float t = Time.time + 7.1f; Time.time < t; ) Ataque(KeyCode.LeftArrow);
         Player.Run(0.5f);
-        Assert.Equal(70, pato.Life);
-        Assert.False(pato.HealthGate || sonidos.breathSound.isPlaying || pm.efectoHealthGate.activeSelf);
-        Assert.True(sonidos.audioKil.filter.enabled);
+        Assert.Equal(70, r.pato.Life);
+        Assert.False(r.pato.HealthGate || r.sonidos.breathSound.isPlaying || r.pm.efectoHealthGate.activeSelf);
+        Assert.True(r.sonidos.audioKil.filter.enabled);
         Assert.Equal(1f, (float)MusicManager.Instance.Get("volumen"));
 
-        Hasta(() => En("KillPatrick_Victory"), () => Ataque());
+        Ring.Hasta(() => En("KillPatrick_Victory"), () => Ataque());
         Player.Run(4.2f);
-        Assert.Equal(new[] { "PeleaTutorial" }, cargadas);
+        Assert.Equal(new[] { "PeleaTutorial" }, r.cargadas);
     }
 }
