@@ -77,15 +77,8 @@ public class BreakablesTests
     /// <summary>The floor with Billy's mini-game: three breakables around the player (front, right, back), `far` more out of reach.</summary>
     void Scene(int far = 0, System.Action props = null)
     {
-        Player.Reset();
-        Host.Managers();
+        TestFloor.Scene();
         Host.Add<LocalizationManager>("LocalizationManager");
-        GameObject pausa = Host.Make("PausaManager");
-        pausa.AddComponent<PausaManager>().guantesAnimator = pausa.AddComponent<Animator>();
-        pausa.SetActive(true);
-        GameObject icon = Host.Make("InteractionIcon");
-        icon.tag = "InteractionIcon";
-        icon.AddComponent<InteractionIcon>().Set("icon", icon.AddComponent<Image>()).Set("iconsSprites", new[] { new Sprite(), new Sprite(), new Sprite() });
 
         GameObject minigame = Host.Make("Minijuego");
         GameObject pato = Host.Make("PatoboxMinigame", minigame.transform);
@@ -105,7 +98,7 @@ public class BreakablesTests
         dialog = DialogScreen();
         GameObject npcs = Host.Make("Npcs");
         InteractiveNpc_Billy billy = npcs.AddComponent<InteractiveNpc_Billy>().Set("characterDialog", dialog).Set("dialogCanvas", dialog.GetComponent<DialogSystemController>().dialogCanvas)
-            .Set("datas", datas = new[] { Data(), Data(), Data() }).Set("UI_interactionIcon", icon.GetComponent<InteractionIcon>()).Set("minigame", minigame).Set("patoboxMinigame", pato)
+            .Set("datas", datas = new[] { Data(), Data(), Data() }).Set("UI_interactionIcon", Resources.FindObjectsOfTypeAll<InteractionIcon>()[0]).Set("minigame", minigame).Set("patoboxMinigame", pato)
             .Set("patobox", Host.Make("Patobox").AddComponent<Patobox3DController>()); // as left by the talk that sent the player here
         NpcController npc = npcs.AddComponent<NpcController>().Set("npc_billy", billy).Set("npc_secretary", Host.Make("Secretary").AddComponent<InteractiveNpc_Secretary>())
             .Set("npc_faith", Host.Make("Faith").AddComponent<InteractiveNpc_Faith>());
