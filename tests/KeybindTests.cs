@@ -14,13 +14,6 @@ public class KeybindTests
     GameObject title;
     Text msg;
 
-    static T Part<T>(string name, Transform parent) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
-
     /// <summary>What the Menu scene holds: the title menu and, inactive, the Options screen.</summary>
     void Menu()
     {
@@ -30,8 +23,8 @@ public class KeybindTests
         title = new GameObject("Title");
         Transform guantesMenu = new GameObject("GuantesMenu").transform;
         GameObject conContinue = new GameObject("MenuConContinue"), sinContinue = new GameObject("MenuSinContinue");
-        for (int i = 0; i < 5; i++) Part<Image>("Boton" + i, conContinue.transform);
-        for (int i = 0; i < 4; i++) Part<Image>("Boton" + i, sinContinue.transform);
+        for (int i = 0; i < 5; i++) Host.Add<Image>("Boton" + i, conContinue.transform);
+        for (int i = 0; i < 4; i++) Host.Add<Image>("Boton" + i, sinContinue.transform);
 
         GameObject screen = Host.Make("Keybind");
         km = screen.AddComponent<KeybindManager>();
@@ -39,24 +32,24 @@ public class KeybindTests
         entries.SetParent(screen.transform);
         for (int i = 0; i < 8; i++)
         {
-            Image entry = Part<Image>("Entry" + i, entries);
+            Image entry = Host.Add<Image>("Entry" + i, entries);
             entry.gameObject.AddComponent<Animator>();
-            labels[i] = Part<Text>("Label", entry.transform);
+            labels[i] = Host.Add<Text>("Label", entry.transform);
         }
-        msg = Part<Text>("Msg", Part<Image>("Prompt", screen.transform).transform);
+        msg = Host.Add<Text>("Msg", Host.Add<Image>("Prompt", screen.transform).transform);
         msg.transform.parent.gameObject.SetActive(false);
         km.keyPressMsg = msg;
         km.inputTexts = new KeybindManager.InputTexts { leftJab = labels[0], rightJab = labels[1], up = labels[2], left = labels[3], down = labels[4], right = labels[5] };
-        km.guantesAnimator = Part<Animator>("Guantes", screen.transform);
-        km.guantesRightAnimator = Part<Animator>("GuanteDerecho", km.guantesAnimator.transform);
+        km.guantesAnimator = Host.Add<Animator>("Guantes", screen.transform);
+        km.guantesRightAnimator = Host.Add<Animator>("GuanteDerecho", km.guantesAnimator.transform);
         km.guantesDeSeleccion = km.guantesAnimator.transform;
         km.Set("myAudio", screen.AddComponent<AudioSource>()).Set("sfx", new[] { Host.Clip("ok"), Host.Clip("back"), Host.Clip("used"), Host.Clip("set"), Host.Clip("plug") });
 
         GameObject menuGo = Host.Make("MenuInicial");
         menu = menuGo.AddComponent<MenuInicialController>();
-        menu.guantesAnimator = Part<Animator>("Guantes", guantesMenu);
-        menu.guantesLeftAnimator = Part<Animator>("Izquierdo", guantesMenu);
-        menu.guantesRightAnimator = Part<Animator>("Derecho", guantesMenu);
+        menu.guantesAnimator = Host.Add<Animator>("Guantes", guantesMenu);
+        menu.guantesLeftAnimator = Host.Add<Animator>("Izquierdo", guantesMenu);
+        menu.guantesRightAnimator = Host.Add<Animator>("Derecho", guantesMenu);
         menu.guantesDeSeleccion = guantesMenu;
         menu.menuConContinue = conContinue;
         menu.menuSinContinue = sinContinue;

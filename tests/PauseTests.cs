@@ -10,21 +10,14 @@ public class PauseTests
     CanvasPausa canvas;
     Animator pato, rival, guantes;
 
-    static T Part<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
-
     /// <summary>A fight scene: the fighter idle in its container, a rival, the pause canvas with its gloves.</summary>
     void Fight()
     {
         Player.Reset();
         Host.Managers();
         Host.Add<SearchAllAnimators>("SearchAllAnimators");
-        rival = Part<Animator>("Rival");
-        GameObject fighter = Host.Make("PatoBox", Part<Animator>("PatoContainer").gameObject.AddComponent<PatoContainerFight>().transform);
+        rival = Host.Add<Animator>("Rival");
+        GameObject fighter = Host.Make("PatoBox", Host.Add<Animator>("PatoContainer").gameObject.AddComponent<PatoContainerFight>().transform);
         pato = fighter.AddComponent<Animator>();
         fighter.AddComponent<FightingState>();
         fighter.SetActive(true);
@@ -38,7 +31,7 @@ public class PauseTests
         pausa = canvasGo.AddComponent<PausaManager>();
         pausa.canvasPausa = c;
         pausa.opciones = new[] { new GameObject("Resume"), new GameObject("Quit") };
-        guantes = Part<Animator>("Guantes", canvasGo.transform);
+        guantes = Host.Add<Animator>("Guantes", canvasGo.transform);
         guantes.tag = "Pausa";
         pausa.guantes = guantes.gameObject;
         pausa.guantesAnimator = guantes;
