@@ -96,24 +96,33 @@ public class DoorTests
     }
 
     [Fact]
-    public void ALockedDoorStaysShutWithoutTheCardKeyAndOpensWithIt()
+    public void ALockedDoorStopsThePlayerWithoutTheCardKeyAndLetsHimThroughWithIt()
     {
         TestFloor.Scene();
-        InteractiveDoor door = TestFloor.Door(GlobalValues.DoorState.Locked, Vector3.zero);
+        TestFloor.Ground(0);
+        InteractiveDoor door = TestFloor.Door(GlobalValues.DoorState.Locked, new Vector3(0, 0, 6));
         GameObject cardKeyNeeded = Host.Make("card key needed");
         door.Set("cardKeyNeeded", cardKeyNeeded);
-        Patobox3DController pato = Host.Make("Patobox").AddComponent<Patobox3DController>();
-        Player.Run(1.1f);
+        Patobox3DController pato = TestFloor.Pato(Vector3.zero);
+        TestFloor.Run(1.2f);
 
-        door.PlayInteractive(pato);
+        Input.Press(KeyCode.UpArrow);
+        TestFloor.Run(1.5f);
+        Input.Release(KeyCode.UpArrow);
+        Assert.InRange(pato.transform.position.z, 4.4f, 4.5f);
+        Host.Tap(KeyCode.Z);
         Assert.True(cardKeyNeeded.activeSelf);
         Assert.Equal(GlobalValues.DoorState.Locked, door.state);
         Assert.False(door.GetComponent<Animator>().GetBool("OpenDoor"));
 
         pato.haveCardKey = true;
-        door.PlayInteractive(pato);
+        TestFloor.Run(0.5f);
+        Host.Tap(KeyCode.Z);
         Assert.Equal(GlobalValues.DoorState.StayUnlocked, door.state);
         Assert.True(door.GetComponent<Animator>().GetBool("OpenDoor"));
-        Assert.False(door.GetComponent<BoxCollider>().enabled);
+        Input.Press(KeyCode.UpArrow);
+        TestFloor.Run(1.5f);
+        Input.Release(KeyCode.UpArrow);
+        Assert.True(pato.transform.position.z > 8);
     }
 }

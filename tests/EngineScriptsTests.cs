@@ -32,9 +32,9 @@ public class EngineScriptsTests
     {
         Player.Reset();
         var mesh = new Mesh { uv = new[] { new Vector2(0.25f, 0.5f), new Vector2(1, 0) } };
-        Make<SphereMirror>("Sphere", (go, s) => go.AddComponent<MeshFilter>().mesh = mesh);
+        MeshFilter[] spheres = new[] { "Sphere A", "Sphere B" }.Select(name => Make<SphereMirror>(name, (go, s) => go.AddComponent<MeshFilter>().mesh = mesh).GetComponent<MeshFilter>()).ToArray();
         Player.Frame();
-        Assert.Equal(new[] { new Vector2(0.75f, 0.5f), new Vector2(0, 0) }, mesh.uv);
+        foreach (MeshFilter sphere in spheres) Assert.Equal(new[] { new Vector2(0.75f, 0.5f), new Vector2(0, 0) }, sphere.mesh.uv);
     }
 
     [Fact]

@@ -115,11 +115,22 @@ namespace UnityEngine
         public int subMeshCount { get { return 1; } }
         public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
         public int[] GetTriangles(int submesh) { return (int[])triangles.Clone(); }
+
+        internal Mesh Copy()
+        {
+            return new Mesh { uv = uvs, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), triangles = GetTriangles(0) };
+        }
     }
 
+    /// <summary>The first read of mesh gives this filter its own copy of the mesh it was given.</summary>
     public class MeshFilter : Component
     {
-        public Mesh mesh;
+        Mesh given, own;
+        public Mesh mesh
+        {
+            get { if (own == null && given != null) own = given.Copy(); return own; }
+            set { given = value; own = null; }
+        }
     }
 
     public class Renderer : Component

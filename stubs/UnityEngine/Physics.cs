@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's physics types. Nothing is simulated: BoxCollider bounds (center and
 // size, moved and scaled by the transform) are what Raycast and CapsuleCast test, CharacterController
-// moves its transform on the ground it starts on, and Rigidbody keeps what is set on it.
+// moves its transform on the ground it starts on and stops at solid colliders, and Rigidbody keeps what is set on it.
 using System.Linq;
 
 namespace UnityEngine
@@ -57,10 +57,16 @@ namespace UnityEngine
     {
         public bool detectCollisions = true;
         public bool isGrounded { get { return true; } }
+        internal float radius = 0.5f, height = 2f;
 
+        /// <summary>Moves on the ground, up to the first enabled, non-trigger collider in the way that it doesn't already overlap.</summary>
         public void Move(Vector3 motion)
         {
-            transform.position = transform.position + new Vector3(motion.x, 0, motion.z);
+            Vector3 flat = new Vector3(motion.x, 0, motion.z);
+            float length = flat.magnitude;
+            if (length == 0) return;
+            Vector3 dir = flat / length;
+            transform.position = transform.position + dir * Physics.Sweep(this, new Vector3(radius, height / 2, radius), dir, length);
         }
     }
 
@@ -123,6 +129,23 @@ namespace UnityEngine
             bool hitB = Cast(point2, direction.normalized, radius, maxDistance, layerMask, out b);
             hitInfo = hitA && (!hitB || a.distance <= b.distance) ? a : b;
             return hitA || hitB;
+        }
+
+        /// <summary>How far the mover's box goes along dir, up to distance, before a solid collider stops it.</summary>
+        internal static float Sweep(Collider mover, Vector3 half, Vector3 dir, float distance)
+        {
+            Vector3 o = mover.transform.position;
+            foreach (Collider c in Player.Live<Collider>().Where(c => c.enabled && !c.isTrigger && c.gameObject != mover.gameObject))
+            {
+                Vector3 min, max;
+                if (!c.Bounds(out min, out max)) continue;
+                min = min - half;
+                max = max + half;
+                bool overlaps = o.x > min.x && o.x < max.x && o.y > min.y && o.y < max.y && o.z > min.z && o.z < max.z;
+                float hit;
+                if (!overlaps && Slab(o, dir, min, max, out hit) && hit < distance) distance = System.Math.Max(0, hit - 0.001f);
+            }
+            return distance;
         }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2) { }
