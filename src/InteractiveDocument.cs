@@ -114,6 +114,7 @@ public class InteractiveDocument : MonoBehaviour, IInteractive
 		gameObject.SetActive(false);
 		patoboxController.enabled = true;
 		documentView.isAnimating = false;
+		patoboxController.interactiveTouching = null;
 		patoboxController = null;
 
 		while (LoadingManager.Instance.isLoading)

@@ -68,7 +68,7 @@ public class InteractiveItem : MonoBehaviour, IInteractive
 			initialHeight = transform.position.y;
 			// The count is loaded only in Collide mode. PlayerPrefs.GetInt returns 0 when the key
 			// is absent.
-			ducksCollected = PlayerPrefs.GetInt("DucksCollected");
+			PatitoCollectible.ducksCollected = PlayerPrefs.GetInt("DucksCollected");
 			StartCoroutine(DelayReference());
 		}
 	}
@@ -181,8 +181,7 @@ public class InteractiveItem : MonoBehaviour, IInteractive
 
 		if (name.Contains(name_token))
 		{
-			// Saves one more than ducksCollected as read in Start.
-			PlayerPrefs.SetInt("DucksCollected", ducksCollected + 1);
+			PlayerPrefs.SetInt("DucksCollected", ++PatitoCollectible.ducksCollected);
 			getItemMsg.transform.GetChild(1).GetComponent<Image>().sprite = tokenSprite;
 		}
 

@@ -26,15 +26,12 @@ public class KilAudio : MonoBehaviour {
 		Attack.Play();
 	}
 
-	/// <summary>
-	/// Names are inverted: StartFilter disables the reverb and StopFilter enables it.
-	/// </summary>
 	public void StartFilter()
 	{
-		filter.enabled = false;
+		filter.enabled = true;
 	}
 	public void StopFilter()
 	{
-		filter.enabled = true;
+		filter.enabled = false;
 	}
 }

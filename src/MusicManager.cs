@@ -25,7 +25,6 @@ public class MusicManager : MonoBehaviour {
     AudioSource musicaActual;
     AudioSource musicaSiguiente;
     AudioSource efectos;
-    float volumen = 1;
 
     void Awake()
     {
@@ -54,7 +53,7 @@ public class MusicManager : MonoBehaviour {
         isCrossFading = false;
         musicaSiguiente.Stop();
         musicaActual.clip = musica[(int)_musica];
-        musicaActual.volume = volumen;
+        musicaActual.volume = 1;
         musicaActual.Play();
     }
 
@@ -83,11 +82,11 @@ public class MusicManager : MonoBehaviour {
         for (float t = 0; t < crossFadeDuration; t += Time.deltaTime)
         {
             musicaActual.volume = inicio * (1 - t / crossFadeDuration);
-            musicaSiguiente.volume = volumen * t / crossFadeDuration;
+            musicaSiguiente.volume = t / crossFadeDuration;
             yield return null;
         }
         musicaActual.Stop();
-        musicaSiguiente.volume = volumen;
+        musicaSiguiente.volume = 1;
         AudioSource anterior = musicaActual;
         musicaActual = musicaSiguiente;
         musicaSiguiente = anterior;
@@ -104,9 +103,11 @@ public class MusicManager : MonoBehaviour {
         musicaActual.pitch = 1;
     }
 
+    /// <summary>
+    /// Sets the volume of the track that is playing; the next track starts at full volume.
+    /// </summary>
     public void MusicVolume(float _volumen)
     {
-        volumen = _volumen;
         musicaActual.volume = _volumen;
     }
 

@@ -26,12 +26,16 @@ public class DocumentsItemsTests
             Host.Add<Text>("Text", images[i].transform);
         }
         view.Set("images", images);
-        Player.Run(0.2f);
+        Player.Run(1.1f);
     }
 
-    InteractiveDocument Document(string type, int pages, GlobalValues.TypeOfDocument kind = GlobalValues.TypeOfDocument.Hoja)
+    /// <summary>A document on the Interactive layer, by default straight ahead of the player.</summary>
+    InteractiveDocument Document(string type, int pages, GlobalValues.TypeOfDocument kind = GlobalValues.TypeOfDocument.Hoja, float x = 0, float z = 1.5f)
     {
         GameObject go = Host.Make("Document");
+        go.layer = LayerMask.NameToLayer("Interactive");
+        go.transform.position = new Vector3(x, 0, z);
+        go.AddComponent<BoxCollider>();
         InteractiveDocument doc = go.AddComponent<InteractiveDocument>();
         doc.Set("documentType", Enum.Parse(doc.GetType().GetField("documentType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).FieldType, type));
         doc.Set("UI_interactionIcon", icon).Set("documentCanvas", canvas);
@@ -52,9 +56,11 @@ public class DocumentsItemsTests
         view.AnimationEnd();
     }
 
+    /// <summary>A punch on the document in reach, then the canvas's opening clip event.</summary>
     void Open(InteractiveDocument doc)
     {
-        doc.PlayInteractive(player);
+        Assert.Same(doc, player.interactiveTouching);
+        Host.Tap(KeyCode.Z);
         Assert.False(player.enabled);
         Player.Run(2f);
         Assert.True(canvas.activeSelf);
@@ -65,9 +71,18 @@ public class DocumentsItemsTests
     public void AComplexDocumentIsReadToTheEndAndTheNextOneOpens()
     {
         Floor();
-        foreach (string name in new[] { "first", "second" })
+        InteractiveDocument first = Document("Complex", 3), second = Document("Complex", 3, x: 2.5f, z: 3.5f);
+        foreach (InteractiveDocument doc in new[] { first, second })
         {
-            InteractiveDocument doc = Document("Complex", 3);
+            if (doc == second)
+            {
+                Player.Run(0.15f);
+                Input.Press(KeyCode.RightArrow);
+                Player.Run(0.5f);
+                Input.Release(KeyCode.RightArrow);
+                Player.Frame();
+                Assert.True(icon.gameObject.activeSelf);
+            }
             Open(doc);
             Image[] images = (Image[])view.Get("images");
             Assert.Same(doc.bigImage[0], images[0].sprite);
@@ -162,14 +177,16 @@ public class DocumentsItemsTests
     public void TouchingDucksCountsThem()
     {
         Floor();
-        for (int i = 0; i < 2; i++)
+        GameObject msg = Message();
+        Component[] taken = { Item("token", "Collide", GlobalValues.ItemName.Token, msg), Item("token", "Collide", GlobalValues.ItemName.Token, msg),
+            Host.Add<PatitoCollectible>("Patito"), Host.Add<PatitoCollectible>("Patito") };
+        Player.Run(0.2f);
+        for (int i = 0; i < taken.Length; i++)
         {
-            PatitoCollectible duck = Host.Add<PatitoCollectible>("Patito");
+            taken[i].Call("OnTriggerEnter", player.GetComponent<CharacterController>());
             Player.Frame();
-            duck.Call("OnTriggerEnter", player.GetComponent<CharacterController>());
-            Player.Frame();
-            Assert.True(duck == null);
+            Assert.True(taken[i] == null);
+            Assert.Equal(i + 1, PlayerPrefs.GetInt("DucksCollected"));
         }
-        Assert.Equal(2, PlayerPrefs.GetInt("DucksCollected"));
     }
 }

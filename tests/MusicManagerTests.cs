@@ -19,6 +19,7 @@ public class MusicManagerTests
     {
         MusicManager mm = Boot();
         mm.PlayMusic(Musica.Menu);
+        mm.MusicVolume(0.3f);
         AudioSource menu = Actual(mm);
         Player.Run(1f);
         mm.CrossAudioPlayMusic(Musica.Lobby);

@@ -202,7 +202,7 @@ public class PeleaTutorialTests
         Assert.Equal(1, r.pato.Life);
         Assert.True(r.pm.damageSpritesPato.activeSelf && r.pm.efectoHealthGate.activeSelf);
         Assert.True(r.sonidos.breathSound.isPlaying && r.sonidos.hearthSound.isPlaying);
-        Assert.Equal(0.3f, (float)MusicManager.Instance.Get("volumen"));
+        Assert.Equal(0.3f, ((AudioSource)MusicManager.Instance.Get("musicaActual")).volume);
         Ataque();                                              // a hit inside the window is the defeat
         Assert.True(En("KillPatrick_Victory"));
         Player.Run(4.2f);
@@ -226,13 +226,13 @@ public class PeleaTutorialTests
     {
         Escena();
         Ring.Hasta(() => r.pato.HealthGate, () => Ataque());
-        Assert.False(r.sonidos.audioKil.filter.enabled);
+        Assert.True(r.sonidos.audioKil.filter.enabled);
         for (float t = Time.time + 7.1f; Time.time < t; ) Ataque(KeyCode.LeftArrow);
         Player.Run(0.5f);
         Assert.Equal(70, r.pato.Life);
         Assert.False(r.pato.HealthGate || r.sonidos.breathSound.isPlaying || r.pm.efectoHealthGate.activeSelf);
-        Assert.True(r.sonidos.audioKil.filter.enabled);
-        Assert.Equal(1f, (float)MusicManager.Instance.Get("volumen"));
+        Assert.False(r.sonidos.audioKil.filter.enabled);
+        Assert.Equal(1f, ((AudioSource)MusicManager.Instance.Get("musicaActual")).volume);
 
         Ring.Hasta(() => En("KillPatrick_Victory"), () => Ataque());
         Player.Run(4.2f);
