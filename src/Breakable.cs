@@ -76,6 +76,7 @@ public class Breakable : MonoBehaviour, IInteractive {
 		{
 			_patobox.interactiveTouching = null;
 		}
+		GetComponent<Collider>().enabled = false;
 
 		// The break sound plays on a separate object so it outlives this prop. That object is
 		// destroyed after 5 s.

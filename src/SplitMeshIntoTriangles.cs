@@ -12,6 +12,7 @@ public class SplitMeshIntoTriangles : MonoBehaviour, IInteractive
 	public void PlayInteractive(Patobox3DController _patobox)
 	{
 		_patobox.interactiveTouching = null;
+		GetComponent<Collider>().enabled = false;
 		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
 		Mesh mesh = meshFilter.mesh;

@@ -74,7 +74,7 @@ public class BreakablesTests
         return d;
     }
 
-    /// <summary>The floor with Billy's mini-game: three breakables around the player (front, right, back), `far` more out of reach.</summary>
+    /// <summary>The floor with Billy's mini-game: four breakables around the player (front, straight behind it, right, back), `far` more out of reach.</summary>
     void Scene(int far = 0, System.Action props = null)
     {
         TestFloor.Scene();
@@ -90,7 +90,7 @@ public class BreakablesTests
         pato.SetActive(true);
         Transform rompibles = Host.Add<Canvas>("Rompibles", minigame.transform).transform;
         for (int i = 0; i < 4; i++) Host.Make("Pared", rompibles).SetActive(true);
-        foreach (Vector3 at in new[] { new Vector3(0, 0, 7), new Vector3(7, 0, 0), new Vector3(0, 0, -7) }) breakables.Add(MakeBreakable(rompibles, at));
+        foreach (Vector3 at in new[] { new Vector3(0, 0, 5), new Vector3(0, 0, 7), new Vector3(7, 0, 0), new Vector3(0, 0, -7) }) breakables.Add(MakeBreakable(rompibles, at));
         for (int i = 0; i < far; i++) MakeBreakable(rompibles, new Vector3(50, 0, 50));
         minigame.SetActive(true);
         props?.Invoke();
@@ -147,22 +147,22 @@ public class BreakablesTests
     }
 
     [Fact]
-    public void BreakingAllThreeInACombo_ShowsAwesome_AndBillysFinalDialogStarts()
+    public void BreakingAllFourInACombo_ShowsAwesome_AndBillysFinalDialogStarts()
     {
         Scene();
         Player.Run(0.5f);
         Assert.Equal("01 : 59", floor.timerText.text);
         Rigidbody piece = breakables[0].pieces[0];
         var combo = new List<string>();
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 4; i++)
         {
-            if (i > 0) Turn();
+            if (i > 1) Turn();
             Host.Tap(KeyCode.X);
             Assert.True(breakables[i] == null);
-            Assert.Equal("LEFT TO BREAK: " + (2 - i), floor.leftToBreakText.text);
+            Assert.Equal("LEFT TO BREAK: " + (3 - i), floor.leftToBreakText.text);
             combo.Add(floor.comboText.text);
         }
-        Assert.Equal(new[] { "COMBO x1", "COMBO x2", "COMBO x3" }, combo);
+        Assert.Equal(new[] { "COMBO x1", "COMBO x2", "COMBO x3", "COMBO x4" }, combo);
         Assert.True(piece.constraints != RigidbodyConstraints.FreezeAll && piece.velocity.z > 0 && piece.transform.parent == null);
         Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.name == "audioPlayer" && s.clip.name == "romper" && s.isPlaying);
         Assert.Equal("AWESOME!", floor.countdownText.text);
@@ -184,7 +184,7 @@ public class BreakablesTests
         Scene();
         Player.Run(118.5f);
         Assert.Equal("00 : 01", floor.timerText.text);
-        Assert.Equal("LEFT TO BREAK: 3", floor.leftToBreakText.text);
+        Assert.Equal("LEFT TO BREAK: 4", floor.leftToBreakText.text);
         Player.Run(1f);
         Assert.Equal("TIME UP!", floor.countdownText.text);
         Player.Run(2.5f);
@@ -204,6 +204,31 @@ public class BreakablesTests
         Player.Run(0.3f);
         Assert.Equal("COMBO x0", floor.comboText.text);
         Assert.True(floor.snaps[0].isPlaying && floor.snaps[1].isPlaying);
+    }
+
+    [Fact]
+    public void APunchedSplitMeshFallsApartIntoItsTrianglesAndTheBreakableBehindItIsNext()
+    {
+        GameObject split = null;
+        Scene(0, () =>
+        {
+            split = Host.Make("Jarron", breakables[0].transform.parent);
+            split.layer = LayerMask.NameToLayer("Interactive");
+            split.transform.position = new Vector3(0, 0, 3);
+            split.AddComponent<BoxCollider>();
+            split.AddComponent<MeshRenderer>().materials = new[] { new Material() };
+            split.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[4], normals = new Vector3[4], uv = new Vector2[4], triangles = new[] { 0, 1, 2, 0, 2, 3 } };
+            split.AddComponent<SplitMeshIntoTriangles>().Set("myAudio", Sound(split, "romper"));
+            split.SetActive(true);
+        });
+        Host.Tap(KeyCode.X);
+        Assert.True(split == null);
+        Assert.Equal(2, Object.FindObjectsOfType<MeshFilter>().Count(f => f.name.StartsWith("Triangle ")));
+        Assert.Equal("LEFT TO BREAK: 4", floor.leftToBreakText.text);
+        Host.Tap(KeyCode.X);
+        Assert.True(breakables[0] == null);
+        Assert.Equal("LEFT TO BREAK: 3", floor.leftToBreakText.text);
+        Assert.Equal("COMBO x2", floor.comboText.text);
     }
 
     [Fact]
@@ -228,6 +253,6 @@ public class BreakablesTests
             .Invoke(chair, new object[] { new Collision { collider = breakables[0].GetComponent<Collider>() } });
         Player.Frame();
         Assert.True(breakables[0] == null);
-        Assert.Equal("LEFT TO BREAK: 2", floor.leftToBreakText.text);
+        Assert.Equal("LEFT TO BREAK: 3", floor.leftToBreakText.text);
     }
 }
