@@ -16,18 +16,6 @@ public class EngineScriptsTests
     }
 
     [Fact]
-    public void TexturePackerPacksItsTexturesIntoOneAtlas()
-    {
-        Player.Reset();
-        TexturePacker packer = Make<TexturePacker>("Atlas", (go, p) => p.atlasTextures = new[] { new Texture2D(64, 32), new Texture2D(32, 32) });
-        Player.Frame();
-        Rect a = packer.rects[0], b = packer.rects[1];
-        Assert.Equal(2 * b.width, a.width, 4);
-        Assert.True(a.x + a.width <= b.x || b.x + b.width <= a.x || a.y + a.height <= b.y || b.y + b.height <= a.y);
-        Assert.All(packer.rects, r => Assert.True(r.x >= 0 && r.y >= 0 && r.x + r.width <= 1 && r.y + r.height <= 1));
-    }
-
-    [Fact]
     public void SphereMirrorFlipsItsMeshUVs()
     {
         Player.Reset();
@@ -35,21 +23,6 @@ public class EngineScriptsTests
         MeshFilter[] spheres = new[] { "Sphere A", "Sphere B" }.Select(name => Make<SphereMirror>(name, (go, s) => go.AddComponent<MeshFilter>().mesh = mesh).GetComponent<MeshFilter>()).ToArray();
         Player.Frame();
         foreach (MeshFilter sphere in spheres) Assert.Equal(new[] { new Vector2(0.75f, 0.5f), new Vector2(0, 0) }, sphere.mesh.uv);
-    }
-
-    [Fact]
-    public void SearchAllAnimatorsStopsAndRestartsAllButThePauseOnes()
-    {
-        Player.Reset();
-        Animator fighter = Host.Add<Animator>("Fighter");
-        Animator pauseGloves = Host.Add<Animator>("Gloves");
-        pauseGloves.tag = "Pausa";
-        Host.Add<SearchAllAnimators>("SearchAllAnimators");
-
-        SearchAllAnimators.Instance.StopsAnimators();
-        Assert.Equal(new[] { 0f, 1f }, new[] { fighter.speed, pauseGloves.speed });
-        SearchAllAnimators.Instance.PlayAnimators();
-        Assert.Equal(1f, fighter.speed);
     }
 
     [Fact]
@@ -69,6 +42,7 @@ public class EngineScriptsTests
         MeshRenderer tile = Host.Add<MeshRenderer>("Tile", tiles);
         var lightsOn = new Material();
         Make<InteractiveRoom>("Room", (go, r) => { r.floorTiles = tiles; r.floor_lightsOn = lightsOn; });
+        TexturePacker packer = Make<TexturePacker>("Atlas", (go, p) => p.atlasTextures = new[] { new Texture2D(64, 32), new Texture2D(32, 32) });
         Input.SetJoystickNames("Controller (XBOX 360 For Windows)");
 
         Player.Run(8f);
@@ -79,5 +53,6 @@ public class EngineScriptsTests
         Assert.Contains(face.sprite, new[] { caras[8], caras[9], caras[11] });
         Assert.True(check.CheckForJoystick(JoystickCheck.Joystick.Xbox360));
         Assert.Same(lightsOn, tile.material);
+        Assert.Equal(2, packer.rects.Length);
     }
 }

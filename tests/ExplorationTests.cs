@@ -158,6 +158,7 @@ public class ExplorationTests
         Assert.InRange(pato.transform.position.x, 5f, 6f);
         Assert.Equal(0f, pato.transform.position.z, 3);
         Assert.True(chunkRoom != null);
+        Assert.False(LoadingManager.Instance.isLoading);
 
         Host.Tap(KeyCode.Z);
         Assert.True(pato.myAnim.GetBool("punchLeft"));
@@ -167,7 +168,7 @@ public class ExplorationTests
         Input.Press(KeyCode.DownArrow);
         TestFloor.Run(4f, () => chunkRoom == null);
         Input.Release(KeyCode.DownArrow);
-        Assert.True(chunkRoom == null);
+        Assert.True(chunkRoom == null && door != null);
         Assert.False(icon.activeSelf);
     }
 

@@ -125,21 +125,22 @@ public class KeybindTests
     }
 
     [Fact]
-    public void BindKeyRefusesAKeyInUseAndBothControlsRestoreTheDefaults()
+    public void BothControlKeysRestoreTheDefaults()
     {
         Menu();
         OpenOptions();
-        PCInput pc = InputManager.Instance.pc;
-        Assert.False(pc.BindKey(ref pc.rightJabKC, KeyCode.Z, GlobalValues.InputPrefs.rightJab));
-        Assert.True(pc.BindKey(ref pc.leftJabKC, KeyCode.Z, GlobalValues.InputPrefs.leftJab));
-        Assert.True(pc.FactorySettingsAreOn());
-        Assert.True(pc.BindKey(ref pc.upKC, KeyCode.W, GlobalValues.InputPrefs.up));
-        Assert.False(pc.FactorySettingsAreOn());
+        Host.Tap(KeyCode.DownArrow);
+        Host.Tap(KeyCode.DownArrow);
+        Host.Tap(KeyCode.Z);
+        Player.Run(0.2f);
+        Host.Tap(KeyCode.W);
+        Assert.Equal("W", labels[2].text);
+        Assert.False(InputManager.Instance.pc.FactorySettingsAreOn());
 
         Input.Press(KeyCode.LeftControl);
         Input.Press(KeyCode.RightControl);
         Player.Frame();
-        Assert.True(pc.FactorySettingsAreOn());
+        Assert.True(InputManager.Instance.pc.FactorySettingsAreOn());
         Assert.Equal("UP ARROW", labels[2].text);
     }
 

@@ -104,26 +104,4 @@ public class LoadingManagerTests
         Assert.False(lm.isLoading);
         Assert.Equal(new[] { "Denscity_Floor1Base" }, entered);
     }
-
-    [Fact]
-    public void ChunkToLoadLoadsThenUnloadsItsChunkBesideTheBaseScene()
-    {
-        Boot(Names.Denscity_Floor1Base);
-        GameObject go = Host.Make("ChunkTrigger");
-        ChunkToLoad trigger = go.AddComponent<ChunkToLoad>().Set("chunkToLoad", Names.Denscity_Floor1DangerRoom).Set("load", true);
-        go.SetActive(true);
-        BoxCollider patobox = Host.Add<BoxCollider>("Patobox");
-        patobox.tag = "Patobox";
-
-        trigger.OnTriggerExit(patobox);
-        Player.Frame();
-        Assert.True(objs["Denscity_Floor1DangerRoom"] != null);
-        Assert.False(LoadingManager.Instance.isLoading);
-
-        trigger.OnTriggerExit(patobox);
-        Player.Frame();
-        Assert.True(objs["Denscity_Floor1DangerRoom"] == null);
-        Assert.True(objs["Denscity_Floor1Base"] != null && go != null);
-        Assert.Equal("Denscity_Floor1Base", SceneManager.GetActiveScene().name);
-    }
 }

@@ -34,29 +34,19 @@ public class MenuTests
     [InlineData(0, "Menu>Loading>LockerTutorial")]
     [InlineData(1, "keybind")]
     [InlineData(2, "Menu>Loading>Creditos")]
-    [InlineData(3, "quit")]
+    [InlineData(4, "quit")]
     public void APunchChoosesTheEntryUnderTheGlove(int downs, string outcome)
     {
         MenuInicialController menu = Menu();
+        Host.Tap(KeyCode.UpArrow);
         for (int i = 0; i < downs; i++) Host.Tap(KeyCode.DownArrow);
+        int entry = System.Math.Min(downs, 3);
+        Assert.Equal(menu.menuSinContinue.transform.GetChild(entry).position, menu.guantesDeSeleccion.position);
         Host.Tap(KeyCode.Z);
         Player.Run(0.6f);
         Assert.Equal("hitCara", ((AudioSource)MusicManager.Instance.Get("efectos")).clip.name);
-        Assert.Same(menu.golpeados[downs + 1], menu.menuSinContinue.transform.GetChild(downs).GetComponent<UnityEngine.UI.Image>().sprite);
+        Assert.Same(menu.golpeados[entry + 1], menu.menuSinContinue.transform.GetChild(entry).GetComponent<UnityEngine.UI.Image>().sprite);
         Assert.Equal(outcome, Outcome(menu));
-    }
-
-    [Fact]
-    public void TheGloveStaysWithinTheEntries()
-    {
-        MenuInicialController menu = Menu();
-        Transform entries = menu.menuSinContinue.transform;
-        Host.Tap(KeyCode.UpArrow);
-        Assert.Equal(entries.GetChild(0).position, menu.guantesDeSeleccion.position);
-        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow);
-        Assert.Equal(entries.GetChild(3).position, menu.guantesDeSeleccion.position);
-        Host.Tap(KeyCode.Z);
-        Assert.Equal("quit", Outcome(menu));
     }
 
     [Fact]

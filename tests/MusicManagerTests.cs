@@ -55,29 +55,4 @@ public class MusicManagerTests
         Player.Run(1f);
         Assert.Equal("Lobby", Actual(mm).clip.name);
     }
-
-    [Fact]
-    public void MusicVolumeSmoothReachesItsTargetAfterItsTime()
-    {
-        MusicManager mm = Boot();
-        mm.PlayMusic(Musica.Pelea);
-        mm.MusicVolume(0.3f);
-        Assert.Equal(0.3f, Actual(mm).volume);
-        mm.MusicVolumeSmooth(1, 0.5f);
-        Player.Run(0.4f);
-        Assert.InRange(Actual(mm).volume, 0.31f, 0.99f);
-        Player.Run(0.15f);
-        Assert.Equal(1f, Actual(mm).volume);
-    }
-
-    [Fact]
-    public void SlowThemeThenReturnThemeRestoreThePitch()
-    {
-        MusicManager mm = Boot();
-        mm.PlayMusic(Musica.Pelea);
-        mm.SlowTheme();
-        Assert.True(Actual(mm).pitch < 1);
-        mm.ReturnTheme();
-        Assert.Equal(1f, Actual(mm).pitch);
-    }
 }

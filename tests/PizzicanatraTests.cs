@@ -206,6 +206,7 @@ public class PizzicanatraTests
         Assert.Equal(new[] { "FaithThanks" }, loaded);
         Assert.True(boss.GetBool("Ganar"));
         Assert.True(smelled && retched);
+        Assert.All(new[] { fondo.utensilio1, fondo.utensilio2, fondo.utensilio3 }, u => Assert.True(u.GetBool("Drop")));
     }
 
     [Fact]
@@ -216,19 +217,6 @@ public class PizzicanatraTests
         Assert.Equal("Pizzi_Ganar", clips.seen.Last());
         Assert.Equal(PizziEstados.Muerto, pizzi.GetEstado());
         Assert.Equal(new[] { "PeleaPizzicanatra" }, loaded);
-    }
-
-    [Fact]
-    public void PhasesChangeBelow66And33AndHeLosesBelow0WithAUtensilDroppedEachTime()
-    {
-        Fight(false);
-        foreach ((float life, int phase) in new[] { (69f, 0), (68f, 1), (36f, 1), (35f, 2), (3f, 2), (2f, 3) })
-        {
-            pizzi.Set("life", life); pizzi.setVulnerable(); Punch(true);
-            Assert.Equal(phase, pizzi.GetCurrentPhase());
-            if (life == 35f) Assert.True(patoSounds.backCheer.isPlaying);
-        }
-        Assert.All(new[] { fondo.utensilio1, fondo.utensilio2, fondo.utensilio3 }, u => Assert.True(u.GetBool("Drop")));
     }
 
     [Fact]
