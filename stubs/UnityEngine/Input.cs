@@ -22,29 +22,45 @@ namespace UnityEngine
         RightApple = 309, RightCommand = 1309, LeftApple = 310, LeftCommand = 1310,
     }
 
-    public static class Input
+    /// <summary>The host's presses and releases, carried out when a frame begins: a button is held from
+    /// then on and down in that frame only. The keyboard's Input and the pad's XCI keep one each.</summary>
+    internal class Buttons<T>
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        static readonly List<KeyValuePair<KeyCode, bool>> changes = new List<KeyValuePair<KeyCode, bool>>();
-        static string[] joystickNames = new string[0];
-        static Dictionary<string, KeyValuePair<KeyCode[], KeyCode[]>> axes;
+        readonly List<KeyValuePair<T, bool>> changes = new List<KeyValuePair<T, bool>>();
+        internal readonly HashSet<T> held = new HashSet<T>(), down = new HashSet<T>();
 
-        public static string inputString { get; private set; } = "";
-        public static bool anyKeyDown { get { return down.Count > 0; } }
+        internal void Change(T button, bool pressed) { changes.Add(new KeyValuePair<T, bool>(button, pressed)); }
+        internal void Reset() { held.Clear(); down.Clear(); changes.Clear(); }
 
-        public static void Press(KeyCode key) { changes.Add(new KeyValuePair<KeyCode, bool>(key, true)); }
-        public static void Release(KeyCode key) { changes.Add(new KeyValuePair<KeyCode, bool>(key, false)); }
-        public static void SetJoystickNames(params string[] names) { joystickNames = names; }
-
-        internal static void Reset() { held.Clear(); down.Clear(); changes.Clear(); inputString = ""; joystickNames = new string[0]; }
-
-        internal static void BeginFrame()
+        internal void BeginFrame()
         {
             down.Clear();
             foreach (var change in changes)
                 if (!change.Value) held.Remove(change.Key);
                 else if (held.Add(change.Key)) down.Add(change.Key);
             changes.Clear();
+        }
+    }
+
+    public static class Input
+    {
+        static readonly Buttons<KeyCode> keys = new Buttons<KeyCode>();
+        static readonly HashSet<KeyCode> held = keys.held, down = keys.down;
+        static string[] joystickNames = new string[0];
+        static Dictionary<string, KeyValuePair<KeyCode[], KeyCode[]>> axes;
+
+        public static string inputString { get; private set; } = "";
+        public static bool anyKeyDown { get { return down.Count > 0; } }
+
+        public static void Press(KeyCode key) { keys.Change(key, true); }
+        public static void Release(KeyCode key) { keys.Change(key, false); }
+        public static void SetJoystickNames(params string[] names) { joystickNames = names; }
+
+        internal static void Reset() { keys.Reset(); inputString = ""; joystickNames = new string[0]; }
+
+        internal static void BeginFrame()
+        {
+            keys.BeginFrame();
             inputString = string.Concat(down.Select(Character));
         }
 

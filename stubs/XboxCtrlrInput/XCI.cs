@@ -10,29 +10,21 @@ namespace XboxCtrlrInput
 
     public static class XCI
     {
-        static readonly HashSet<XboxButton> held = new HashSet<XboxButton>(), down = new HashSet<XboxButton>();
-        static readonly List<KeyValuePair<XboxButton, bool>> changes = new List<KeyValuePair<XboxButton, bool>>();
+        static readonly UnityEngine.Buttons<XboxButton> buttons = new UnityEngine.Buttons<XboxButton>();
         static readonly Dictionary<XboxAxis, float> axes = new Dictionary<XboxAxis, float>();
         static int plugged;
 
-        public static void Press(XboxButton button) { changes.Add(new KeyValuePair<XboxButton, bool>(button, true)); }
-        public static void Release(XboxButton button) { changes.Add(new KeyValuePair<XboxButton, bool>(button, false)); }
+        public static void Press(XboxButton button) { buttons.Change(button, true); }
+        public static void Release(XboxButton button) { buttons.Change(button, false); }
         public static void SetAxis(XboxAxis axis, float value) { axes[axis] = value; }
         public static void SetPluggedCtrlrs(int count) { plugged = count; }
 
-        internal static void Reset() { held.Clear(); down.Clear(); changes.Clear(); axes.Clear(); plugged = 0; }
+        internal static void Reset() { buttons.Reset(); axes.Clear(); plugged = 0; }
 
-        internal static void BeginFrame()
-        {
-            down.Clear();
-            foreach (var change in changes)
-                if (!change.Value) held.Remove(change.Key);
-                else if (held.Add(change.Key)) down.Add(change.Key);
-            changes.Clear();
-        }
+        internal static void BeginFrame() { buttons.BeginFrame(); }
 
-        public static bool GetButton(XboxButton button) { return held.Contains(button); }
-        public static bool GetButtonDown(XboxButton button) { return down.Contains(button); }
+        public static bool GetButton(XboxButton button) { return buttons.held.Contains(button); }
+        public static bool GetButtonDown(XboxButton button) { return buttons.down.Contains(button); }
         public static float GetAxis(XboxAxis axis) { float v; return axes.TryGetValue(axis, out v) ? v : 0f; }
         public static int GetNumPluggedCtrlrs() { return plugged; }
     }
