@@ -150,17 +150,17 @@ public class PCInput : MonoBehaviour {
 			}
 			// Pad punch buttons count only when no KeybindManager exists or it is inactive. While
 			// it is open, these buttons are left to it and only the bound keys punch.
-			if((Input.GetKeyDown(leftJabKC) || ((XCI.GetButtonDown(XboxButton.X) || XCI.GetButtonDown(XboxButton.A)) && (((KeybindManager.Instance != null && !KeybindManager.Instance.isActiveAndEnabled) ||KeybindManager.Instance == null)))) && !Input.GetButton("Up") && !UpButtonPassXbox()) {
+			if((Input.GetKeyDown(leftJabKC) || ((XCI.GetButtonDown(XboxButton.X) || XCI.GetButtonDown(XboxButton.A)) && (((KeybindManager.Instance != null && !KeybindManager.Instance.isActiveAndEnabled) ||KeybindManager.Instance == null)))) && !Input.GetButton("Up") && !UpButtonXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonGolpeIzquierdo);
-			}else if((Input.GetKeyDown(rightJabKC) ||((XCI.GetButtonDown(XboxButton.Y) || XCI.GetButtonDown(XboxButton.B)) && (((KeybindManager.Instance != null && !KeybindManager.Instance.isActiveAndEnabled) ||KeybindManager.Instance == null)))) && !Input.GetButton("Up") && !UpButtonPassXbox()) {
+			}else if((Input.GetKeyDown(rightJabKC) ||((XCI.GetButtonDown(XboxButton.Y) || XCI.GetButtonDown(XboxButton.B)) && (((KeybindManager.Instance != null && !KeybindManager.Instance.isActiveAndEnabled) ||KeybindManager.Instance == null)))) && !Input.GetButton("Up") && !UpButtonXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonGolpeDerecho);
-			}else if(Input.GetKeyDown(upKC) || XCI.GetButtonDown(XboxButton.DPadUp) || XCI.GetAxis(XboxAxis.LeftStickY) > 0.5f) {
+			}else if(Input.GetKeyDown(upKC) || UpButtonPassXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonMovimientoAdelante);
 			}else if(Input.GetKeyDown(leftKC) || LeftDodgeXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonMovimientoIzquierda);
 			}else if(Input.GetKeyDown(rightKC) || RightDodgeXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonMovimientoDerecha);
-			}else if (Input.GetKeyDown(downKC) || XCI.GetAxis(XboxAxis.LeftStickY) < -0.5f || XCI.GetButtonDown(XboxButton.DPadDown)) {
+			}else if (Input.GetKeyDown(downKC) || DownButtonPassXbox()) {
 				InputManager.Instance.SendEvent (GlobalValues.PlayerInputs.BotonMovimientoAtras);
 
 			}else if (Input.GetKeyDown (KeyCode.Escape) || Input.GetKeyDown (KeyCode.Return) || XCI.GetButtonDown(XboxButton.Start)) {
@@ -168,16 +168,17 @@ public class PCInput : MonoBehaviour {
 			}else if(Input.GetKeyDown(KeyCode.Space)){
 				InputManager.Instance.SendEvent (GlobalValues.PlayerInputs.BotonSeleccionar);
 			}
+			CheckAxisXbox();
 		}else if(_state == GlobalValues.Gamestate.Password){
 			if(XCI.GetButton(XboxButton.Start) && XCI.GetButton(XboxButton.Back)){
 				HardReset();
 				return;
 			}
-			// UpButtonPassXbox sets lockUp as a side effect. Its first call in this chain consumes
-			// a stick push, so a later up check in the same frame returns false for the stick.
-			if((Input.GetKeyDown(leftJabKC) || XCI.GetButtonDown(XboxButton.X) || XCI.GetButtonDown(XboxButton.A)) && !Input.GetButton("Up") && !UpButtonPassXbox()) {
+			// UpButtonPassXbox sets lockUp as a side effect, so the punch checks read the held stick
+			// through UpButtonXbox and leave the push to the up check.
+			if((Input.GetKeyDown(leftJabKC) || XCI.GetButtonDown(XboxButton.X) || XCI.GetButtonDown(XboxButton.A)) && !Input.GetButton("Up") && !UpButtonXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonGolpeIzquierdo);
-			}else if((Input.GetKeyDown(rightJabKC) || XCI.GetButtonDown(XboxButton.Y) || XCI.GetButtonDown(XboxButton.B)) && !Input.GetButton("Up") && !UpButtonPassXbox()) {
+			}else if((Input.GetKeyDown(rightJabKC) || XCI.GetButtonDown(XboxButton.Y) || XCI.GetButtonDown(XboxButton.B)) && !Input.GetButton("Up") && !UpButtonXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonGolpeDerecho);
 			}else if(Input.GetKeyDown(upKC) || UpButtonPassXbox()) {
 				InputManager.Instance.SendEvent(GlobalValues.PlayerInputs.BotonMovimientoAdelante);

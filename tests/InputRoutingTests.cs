@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using XboxCtrlrInput;
 using Xunit;
@@ -55,5 +56,34 @@ public class InputRoutingTests
         Player.Frame();
         Assert.Equal(new[] { "SplashScreen" }, loaded);
         Assert.True(InputManager.Instance == null);
+    }
+
+    /// <summary>The left stick pushed for two frames, then let go.</summary>
+    static void Empuja(XboxAxis eje, float valor)
+    {
+        XCI.SetAxis(eje, valor);
+        Player.Frame();
+        Player.Frame();
+        XCI.SetAxis(eje, 0);
+        Player.Frame();
+    }
+
+    [Fact]
+    public void EachStickPushInOtraCosaSendsOneMove()
+    {
+        Boot(GlobalValues.Gamestate.OtraCosa);
+        for (int i = 0; i < 2; i++) { Empuja(XboxAxis.LeftStickX, -1); Empuja(XboxAxis.LeftStickY, 1); Empuja(XboxAxis.LeftStickY, -1); }
+        var pushes = new[] { GlobalValues.PlayerInputs.BotonMovimientoIzquierda, GlobalValues.PlayerInputs.BotonMovimientoAdelante, GlobalValues.PlayerInputs.BotonMovimientoAtras };
+        Assert.Equal(pushes.Concat(pushes), sent);
+    }
+
+    [Fact]
+    public void APadPunchWithTheStickPushedUpInPasswordSendsForward()
+    {
+        Boot(GlobalValues.Gamestate.Password);
+        XCI.SetAxis(XboxAxis.LeftStickY, 1);
+        XCI.Press(XboxButton.A);
+        Player.Frame();
+        Assert.Equal(new[] { GlobalValues.PlayerInputs.BotonMovimientoAdelante }, sent);
     }
 }
