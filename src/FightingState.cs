@@ -157,13 +157,13 @@ public class FightingState : MonoBehaviour , IPlayerInput, IHealthSystem, IDamag
 
                     case GlobalValues.PlayerInputs.CombinacionAdelanteGolpeIzquierdo:
                         animator.SetTrigger(triggerUpPunchL);
-                        myDamageDone = GlobalValues.TypeOfDamage.Low;
+                        myDamageDone = GlobalValues.TypeOfDamage.High;
                         inputHecho = _playerInput;
                         break;
 
                         case GlobalValues.PlayerInputs.CombinacionAdelanteGolpeDerecho:
                         animator.SetTrigger(triggerUpPunchR);
-                        myDamageDone = GlobalValues.TypeOfDamage.Low;
+                        myDamageDone = GlobalValues.TypeOfDamage.High;
                         inputHecho = _playerInput;
                         break;
 

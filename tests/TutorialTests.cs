@@ -193,5 +193,16 @@ public class TutorialTests
         Assert.False(fighter.Animator.GetBool("NPunchRight"));
         Assert.False(fighter.Animator.GetBool("DodgeLeft"));
         Assert.Single(reported);
+
+        fighter.Animator.Play("PatoBox_Idle");
+        Input.Press(KeyCode.UpArrow);
+        Host.Tap(KeyCode.Z);
+        Assert.Equal(GlobalValues.TypeOfDamage.High, fighter.DamageDone);    // a forward combo is a high punch
+        Input.Release(KeyCode.UpArrow);
+        Host.Tap(KeyCode.X);
+        Assert.Equal(GlobalValues.TypeOfDamage.Low, fighter.DamageDone);
+        Input.Press(KeyCode.UpArrow);
+        Host.Tap(KeyCode.X);
+        Assert.Equal(GlobalValues.TypeOfDamage.High, fighter.DamageDone);
     }
 }
