@@ -669,13 +669,11 @@ public class FightingState : MonoBehaviour , IPlayerInput, IHealthSystem, IDamag
     {
         if (!animator.GetCurrentAnimatorStateInfo(0).IsName(animDodgeLeft))
         {
-            // These two state names are literals and differ from the animReturnDL and animReturnDR
-            // constants used in combat.
-            if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Return Dodge Left"))
+            if (!animator.GetCurrentAnimatorStateInfo(0).IsName(animReturnDL))
             {
                 if (!animator.GetCurrentAnimatorStateInfo(0).IsName(animDodgeRight))
                 {
-                    if (!animator.GetCurrentAnimatorStateInfo(0).IsName("ReturnDodgeRight"))
+                    if (!animator.GetCurrentAnimatorStateInfo(0).IsName(animReturnDR))
                     {
                         if (!animator.GetCurrentAnimatorStateInfo(0).IsName(animBlock))
                         {
