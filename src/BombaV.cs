@@ -92,8 +92,9 @@ public class BombaV : MonoBehaviour {
     //ESTO LO LLAMO DESDE LAS ANIMACIONES
     public void PrendeBomba()
     {
-        myState = EstadoBomba.Activo;
         gameObject.SetActive(true);
+        SetBombType(myDir);
+        myState = EstadoBomba.Activo;
     }
 
     public EstadoBomba GetEstado()
