@@ -14,13 +14,13 @@ public class Creditos : MonoBehaviour {
     {
         
        
+        animator = GetComponent<Animator>();
         // The animator stays disabled until the load in progress ends, so the credits never start
         // early.
         while (LoadingManager.Instance.isLoading)
         {
             yield return null;
         }
-        animator = GetComponent<Animator>();
         animator.enabled = true;
     }
     
