@@ -335,7 +335,7 @@ public class DialogSystemManager : MonoBehaviour
         infoBoxesAUsar.Clear();
         infoFases.Clear();
 
-        for (int i = 0; i < _text.Length; i++)
+        for (int i = 0; i < infoBoxes.Count && infoBoxesAUsar.Count < _text.Length; i++)
         {
             if (infoBoxes[i].GetCurrentAnimatorStateInfo(0).IsName(stateName_Vacio))
             {

@@ -281,4 +281,25 @@ public class DialogTests
         Player.Run(3f);
         Assert.Equal(new[] { "Loading", "PeleaPizzicanatra" }, scenes);
     }
+
+    [Fact]
+    public void TheTimedDialogScreenSkipsABusyBalloonAndShowsEveryText()
+    {
+        Player.Reset();
+        GameObject go = Host.Make("DialogSystemManager");
+        DialogSystemManager m = go.AddComponent<DialogSystemManager>();
+        m.questionImage = Host.Add<Image>("Question", go.transform);
+        m.dialogCanvas = Host.Add<Canvas>("Canvas", go.transform);
+        m.selectionObject = Host.Add<Image>("Selector", go.transform).transform;
+        m.dialogosSelection = Host.Add<Transform>("Preguntas", go.transform).gameObject;
+        m.dialogosInfo = Host.Add<Transform>("Info", go.transform).gameObject;
+        for (int i = 0; i < 3; i++) Box("Boton" + i, m.dialogosSelection.transform, false);
+        for (int i = 0; i < 3; i++) Box("Globo" + i, m.dialogosInfo.transform, true);
+        go.SetActive(true);
+        Transform[] globos = Enumerable.Range(0, 3).Select(i => m.dialogosInfo.transform.GetChild(i)).ToArray();
+        globos[1].GetComponent<Animator>().Play("Vacio");
+        globos[2].GetComponent<Animator>().Play("Vacio");
+        m.SetInfoBoxes(new[] { "R1", "R2" }, new BloqueInfo.TipoGlobo[2]);
+        Assert.Equal(new[] { "R1", "R2" }, globos.Skip(1).Select(g => g.GetChild(0).GetComponent<Text>().text));
+    }
 }
