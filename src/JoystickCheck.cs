@@ -48,9 +48,9 @@ public class JoystickCheck : MonoBehaviour
 
         debugText.text = "No joysticks found. Reached the end of the function";
 
-        // Unity reports disconnected slots as empty names; only the first slot is tested here, and
-        // empty names later in the list simply fail the match below.
-        if (joysticks.Length == 0 || joysticks[0] == string.Empty)
+        // Unity reports disconnected slots as empty names; the list counts as empty only when every
+        // slot is, and empty names simply fail the match below.
+        if (joysticks.Length == 0 || System.Array.TrueForAll(joysticks, string.IsNullOrEmpty))
         {
             debugText.text = "No joysticks found";
             

@@ -52,6 +52,8 @@ public class EngineScriptsTests
         Assert.InRange(blood.textureSheetAnimation.cycleCount, 1, 4);
         Assert.Contains(face.sprite, new[] { caras[8], caras[9], caras[11] });
         Assert.True(check.CheckForJoystick(JoystickCheck.Joystick.Xbox360));
+        Input.SetJoystickNames("", "Controller (XBOX 360 For Windows)");
+        Assert.True(check.CheckForJoystick(JoystickCheck.Joystick.Xbox360));
         Assert.Same(lightsOn, tile.material);
         Assert.Equal(2, packer.rects.Length);
     }
