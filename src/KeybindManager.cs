@@ -253,6 +253,8 @@ public class KeybindManager : MonoBehaviour
 				playerKeyRef = Input.inputString.ToUpper ();
 				if (playerKeyRef.Length > 1)
 					playerKeyRef = playerKeyRef.Substring (0, 1);
+				if (playerKeyRef.Length == 1 && char.IsDigit (playerKeyRef [0]))
+					playerKeyRef = "Alpha" + playerKeyRef;
 				
 				// Keys that produce no character, or produce one that is not a KeyCode name, are
 				// matched one by one: playerKeyRef gets the exact KeyCode name for parsing and
@@ -418,13 +420,16 @@ public class KeybindManager : MonoBehaviour
 				} 
 				else 
 				{
+					// A key with no KeyCode name (a function key, Insert, punctuation) binds nothing;
+					// the prompt stays open.
+					if (!System.Enum.IsDefined (typeof(KeyCode), playerKeyRef))
+						return;
 					// Finalmente cambiamos la key de lo que queramos. Mostramos la key en UI, si es que la rebindeamos.
 					switch (positionActual)
 					{
 					case 0:
-						// Enum.Parse throws on a string that is not a KeyCode name, such as an
-						// empty inputString or punctuation like ";". BindKey returning false means
-						// the key is taken; the prompt stays open so the player can choose again.
+						// BindKey returning false means the key is taken; the prompt stays open so
+						// the player can choose again.
 						if (!InputManager.Instance.pc.BindKey (ref InputManager.Instance.pc.leftJabKC, (KeyCode)System.Enum.Parse (typeof(KeyCode), playerKeyRef), "leftJab")){
 							keyPressMsg.text = already_str;
 							myAudio.clip = sfx[2];

@@ -170,4 +170,25 @@ public class KeybindTests
         Player.Run(0.2f);
         AssertTitleMenu();
     }
+
+    [Fact]
+    public void ADigitBindsItsTopRowKeyAndAKeyWithNoNameIsPassedOver()
+    {
+        Menu();
+        OpenOptions();
+        Host.Tap(KeyCode.Z);
+        Player.Run(0.2f);
+        System.IO.TextWriter stderr = System.Console.Error, errors = new System.IO.StringWriter();
+        System.Console.SetError(errors);
+        Host.Tap(KeyCode.F1);
+        System.Console.SetError(stderr);
+        Assert.Equal("", errors.ToString());
+        Assert.True(Prompting);
+        Host.Tap(KeyCode.Alpha1);
+        Assert.False(Prompting);
+        Assert.Equal(KeyCode.Alpha1, InputManager.Instance.pc.leftJabKC);
+        sent.Clear();
+        Host.Tap(KeyCode.Alpha1);
+        Assert.Equal(new[] { GlobalValues.PlayerInputs.BotonGolpeIzquierdo }, sent);
+    }
 }

@@ -18,6 +18,7 @@ namespace UnityEngine
         KeypadEnter = 271,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
         Home = 278, End, PageUp, PageDown,
+        F1 = 282,
         Numlock = 300, CapsLock, RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
         RightApple = 309, RightCommand = 1309, LeftApple = 310, LeftCommand = 1310,
     }
