@@ -103,7 +103,7 @@ public class KeybindManager : MonoBehaviour
 	/// </summary>
 	public void OnInput(GlobalValues.PlayerInputs _playerInput)
 	{
-		if (goingBack)
+		if (goingBack || menu_opciones == null)
 			return;
 
 		if (!selectingKey)
@@ -124,6 +124,7 @@ public class KeybindManager : MonoBehaviour
 					switch (positionActual)
 					{
 					default:
+						StartCoroutine (StartKeySelect ());
 						if (menu_opciones != null)
 							menu_opciones [positionActual].gameObject.GetComponent<Animator> ().SetBool ("blinking", true);
 						guantesRightAnimator.enabled = false;
