@@ -63,6 +63,7 @@ public class MenuInicialController : MonoBehaviour
         // Waiting one frame lets InputManager.Instance exist before it is used here.
         yield return new WaitForSeconds(0.0f);
         InputManager.Instance.ModificarGameState(GlobalValues.Gamestate.OtraCosa);
+        InputManager.Instance.OnInput += OnInput;
 
         runningPuchAnim = false;
         saveStateActive = false;
@@ -188,7 +189,9 @@ public class MenuInicialController : MonoBehaviour
 
     private void OnEnable()
 	{
-        InputManager.Instance.OnInput += OnInput;
+        // The first time, Start subscribes once InputManager.Instance exists.
+        if (!starting)
+            InputManager.Instance.OnInput += OnInput;
         runningPuchAnim = false;
         presionar = false;
 

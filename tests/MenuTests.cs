@@ -81,4 +81,17 @@ public class MenuTests
         Keys(KeyCode.DownArrow, KeyCode.Z);
         Assert.Equal("Menu>Loading>Creditos", Outcome(menu));
     }
+
+    [Fact]
+    public void TheMenuWaitsForAnInputManagerWokenAfterIt()
+    {
+        Player.Reset();
+        Scenes.Register();
+        SceneManager.sceneLoaded += (scene, mode) => Host.Managers();
+        SceneManager.LoadScene("Menu");
+        Player.Run(0.2f);
+        MenuInicialController menu = Object.FindObjectsOfType<MenuInicialController>()[0];
+        Host.Tap(KeyCode.DownArrow);
+        Assert.Equal(menu.menuSinContinue.transform.GetChild(1).position, menu.guantesDeSeleccion.position);
+    }
 }
