@@ -263,8 +263,8 @@ public class InteractiveDoor : MonoBehaviour, IInteractive
 		{
 			if (passWordCanvas == null)
 			{
-				GameObject[] gameObjects = Resources.FindObjectsOfTypeAll<GameObject>();
-				passWordCanvas = gameObjects[0];
+				PasswordSystem[] foundPass = Resources.FindObjectsOfTypeAll<PasswordSystem>();
+				passWordCanvas = foundPass[0].transform.parent.gameObject;
 			}
 		}
 		// The card-key message is looked up by tag only for Locked doors.
