@@ -53,6 +53,7 @@ public class InteractiveDoor : MonoBehaviour, IInteractive
 		// on them.
 		yield return new WaitForSeconds(1f);
 		doorAnimator = GetComponent<Animator>();
+		AssignComponents();
 		if(state == GlobalValues.DoorState.PassLock)
 		{
 			passSystem = passWordCanvas.transform.GetChild(0).GetComponent<PasswordSystem>();
@@ -63,8 +64,6 @@ public class InteractiveDoor : MonoBehaviour, IInteractive
 		{
 			myAudio = GetComponent<AudioSource>();
 		}
-
-		AssignComponents();
 	}
 
 	#region IInteractive

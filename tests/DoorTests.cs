@@ -68,6 +68,19 @@ public class DoorTests
     }
 
     [Fact]
+    public void APassLockDoorWithoutItsCanvasFindsTheKeypad()
+    {
+        TestFloor.Scene();
+        Patobox3DController pato = TestFloor.Pato(Vector3.zero);
+        GameObject canvas = Keypad(out PasswordSystem pass);
+        TestFloor.Door(GlobalValues.DoorState.PassLock, new Vector3(0, 0, 6)).passwordCodes = new[] { 1, 2, 3, 4 };
+        TestFloor.Run(1.2f);
+        Host.Tap(KeyCode.Z);
+        Assert.True(canvas.activeSelf && pass.enabled);
+        Assert.False(pato.enabled);
+    }
+
+    [Fact]
     public void CloseOpensAndOpenClosesOnlyFromTheirRestState()
     {
         TestFloor.Scene();
