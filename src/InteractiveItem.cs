@@ -186,7 +186,7 @@ public class InteractiveItem : MonoBehaviour, IInteractive
 		}
 
 		// Taking a card in DangerRoom removes the searchlights and turns the room lights on.
-		if (transform.parent != null && transform.parent.name == name_dangerRoom && name.Contains("card"))
+		if (transform.parent != null && transform.parent.name == name_dangerRoom && name.ToLower().Contains("card"))
 		{
 
 			DestroyImmediate(InteractiveRoom.Instance.searchlights);

@@ -189,4 +189,17 @@ public class DocumentsItemsTests
             Assert.Equal(i + 1, PlayerPrefs.GetInt("DucksCollected"));
         }
     }
+
+    [Fact]
+    public void ACardKeyInTheDangerRoomTakesItsSearchlightsAway()
+    {
+        Floor();
+        GameObject lights = Host.Make("searchlights");
+        Host.Add<InteractiveRoom>("Room").searchlights = lights;
+        InteractiveItem card = Item("CardKey", "Punch", GlobalValues.ItemName.CardKey, Message());
+        card.transform.SetParent(Host.Make("DangerRoom").transform);
+        card.PlayInteractive(player);
+        Assert.True(player.haveCardKey);
+        Assert.True(lights == null);
+    }
 }
