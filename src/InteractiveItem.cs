@@ -212,8 +212,8 @@ public class InteractiveItem : MonoBehaviour, IInteractive
 
 		if (getItemMsg == null)
 		{
-			// FindObjectsOfType returns only active objects. The first one tagged ItemGet is used.
-			ItemGetSound[] allTxt = FindObjectsOfType<ItemGetSound>();
+			// Inactive objects are found too. The first one tagged ItemGet is used.
+			ItemGetSound[] allTxt = Resources.FindObjectsOfTypeAll<ItemGetSound>();
 			foreach (ItemGetSound txt in allTxt)
 			{
 				if (txt.CompareTag("ItemGet"))

@@ -191,6 +191,17 @@ public class DocumentsItemsTests
     }
 
     [Fact]
+    public void ACollideItemWithoutItsMessageFindsTheHiddenOne()
+    {
+        Floor();
+        GameObject msg = Message();
+        InteractiveItem token = Item("token", "Collide", GlobalValues.ItemName.Token, null);
+        Player.Run(0.2f);
+        token.Call("OnTriggerEnter", player.GetComponent<CharacterController>());
+        Assert.True(msg.activeSelf);
+    }
+
+    [Fact]
     public void ACardKeyInTheDangerRoomTakesItsSearchlightsAway()
     {
         Floor();
