@@ -57,6 +57,6 @@ public class BloqueInfo
 
     public int GetBloquesParaContinuar()
     {
-        return textKeys.Length;
+        return nextBloque.Length;
     }
 }
