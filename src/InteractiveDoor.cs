@@ -53,6 +53,7 @@ public class InteractiveDoor : MonoBehaviour, IInteractive
 		// on them.
 		yield return new WaitForSeconds(1f);
 		doorAnimator = GetComponent<Animator>();
+		AssignComponents();
 		if(state == GlobalValues.DoorState.PassLock)
 		{
 			passSystem = passWordCanvas.transform.GetChild(0).GetComponent<PasswordSystem>();
@@ -63,8 +64,6 @@ public class InteractiveDoor : MonoBehaviour, IInteractive
 		{
 			myAudio = GetComponent<AudioSource>();
 		}
-
-		AssignComponents();
 	}
 
 	#region IInteractive
@@ -263,8 +262,8 @@ public class InteractiveDoor : MonoBehaviour, IInteractive
 		{
 			if (passWordCanvas == null)
 			{
-				GameObject[] gameObjects = Resources.FindObjectsOfTypeAll<GameObject>();
-				passWordCanvas = gameObjects[0];
+				PasswordSystem[] foundPass = Resources.FindObjectsOfTypeAll<PasswordSystem>();
+				passWordCanvas = foundPass[0].transform.parent.gameObject;
 			}
 		}
 		// The card-key message is looked up by tag only for Locked doors.

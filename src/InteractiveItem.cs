@@ -186,7 +186,7 @@ public class InteractiveItem : MonoBehaviour, IInteractive
 		}
 
 		// Taking a card in DangerRoom removes the searchlights and turns the room lights on.
-		if (transform.parent != null && transform.parent.name == name_dangerRoom && name.Contains("card"))
+		if (transform.parent != null && transform.parent.name == name_dangerRoom && name.ToLower().Contains("card"))
 		{
 
 			DestroyImmediate(InteractiveRoom.Instance.searchlights);
@@ -212,8 +212,8 @@ public class InteractiveItem : MonoBehaviour, IInteractive
 
 		if (getItemMsg == null)
 		{
-			// FindObjectsOfType returns only active objects. The first one tagged ItemGet is used.
-			ItemGetSound[] allTxt = FindObjectsOfType<ItemGetSound>();
+			// Inactive objects are found too. The first one tagged ItemGet is used.
+			ItemGetSound[] allTxt = Resources.FindObjectsOfTypeAll<ItemGetSound>();
 			foreach (ItemGetSound txt in allTxt)
 			{
 				if (txt.CompareTag("ItemGet"))

@@ -103,7 +103,7 @@ public class KeybindManager : MonoBehaviour
 	/// </summary>
 	public void OnInput(GlobalValues.PlayerInputs _playerInput)
 	{
-		if (goingBack)
+		if (goingBack || menu_opciones == null)
 			return;
 
 		if (!selectingKey)
@@ -124,6 +124,7 @@ public class KeybindManager : MonoBehaviour
 					switch (positionActual)
 					{
 					default:
+						StartCoroutine (StartKeySelect ());
 						if (menu_opciones != null)
 							menu_opciones [positionActual].gameObject.GetComponent<Animator> ().SetBool ("blinking", true);
 						guantesRightAnimator.enabled = false;
@@ -253,6 +254,8 @@ public class KeybindManager : MonoBehaviour
 				playerKeyRef = Input.inputString.ToUpper ();
 				if (playerKeyRef.Length > 1)
 					playerKeyRef = playerKeyRef.Substring (0, 1);
+				if (playerKeyRef.Length == 1 && char.IsDigit (playerKeyRef [0]))
+					playerKeyRef = "Alpha" + playerKeyRef;
 				
 				// Keys that produce no character, or produce one that is not a KeyCode name, are
 				// matched one by one: playerKeyRef gets the exact KeyCode name for parsing and
@@ -418,13 +421,16 @@ public class KeybindManager : MonoBehaviour
 				} 
 				else 
 				{
+					// A key with no KeyCode name (a function key, Insert, punctuation) binds nothing;
+					// the prompt stays open.
+					if (!System.Enum.IsDefined (typeof(KeyCode), playerKeyRef))
+						return;
 					// Finalmente cambiamos la key de lo que queramos. Mostramos la key en UI, si es que la rebindeamos.
 					switch (positionActual)
 					{
 					case 0:
-						// Enum.Parse throws on a string that is not a KeyCode name, such as an
-						// empty inputString or punctuation like ";". BindKey returning false means
-						// the key is taken; the prompt stays open so the player can choose again.
+						// BindKey returning false means the key is taken; the prompt stays open so
+						// the player can choose again.
 						if (!InputManager.Instance.pc.BindKey (ref InputManager.Instance.pc.leftJabKC, (KeyCode)System.Enum.Parse (typeof(KeyCode), playerKeyRef), "leftJab")){
 							keyPressMsg.text = already_str;
 							myAudio.clip = sfx[2];

@@ -189,4 +189,28 @@ public class DocumentsItemsTests
             Assert.Equal(i + 1, PlayerPrefs.GetInt("DucksCollected"));
         }
     }
+
+    [Fact]
+    public void ACollideItemWithoutItsMessageFindsTheHiddenOne()
+    {
+        Floor();
+        GameObject msg = Message();
+        InteractiveItem token = Item("token", "Collide", GlobalValues.ItemName.Token, null);
+        Player.Run(0.2f);
+        token.Call("OnTriggerEnter", player.GetComponent<CharacterController>());
+        Assert.True(msg.activeSelf);
+    }
+
+    [Fact]
+    public void ACardKeyInTheDangerRoomTakesItsSearchlightsAway()
+    {
+        Floor();
+        GameObject lights = Host.Make("searchlights");
+        Host.Add<InteractiveRoom>("Room").searchlights = lights;
+        InteractiveItem card = Item("CardKey", "Punch", GlobalValues.ItemName.CardKey, Message());
+        card.transform.SetParent(Host.Make("DangerRoom").transform);
+        card.PlayInteractive(player);
+        Assert.True(player.haveCardKey);
+        Assert.True(lights == null);
+    }
 }
