@@ -262,18 +262,16 @@ public class DialogSystemController : MonoBehaviour
     }
 
     /// <summary>
-    /// Text for index i only goes to box i if that box is empty; any box still animating is skipped
-    /// and later entries shift down. The list is not cleared here but in CleanData, so calling this
-    /// twice without CleanData appends duplicates.
+    /// Each text goes to the next box that is empty; any box still animating is skipped. The list
+    /// is not cleared here but in CleanData.
     /// </summary>
     public void SetInfoBoxes(string[] _text, BloqueInfo.TipoGlobo[] _globos)
     {
         infoFases.Clear();
 
-        for (int i = 0; i < _text.Length; i++)
+        for (int i = 0; i < infoBoxesAnimator.Count && infoBoxesAUsarAnimator.Count < _text.Length; i++)
         {
-            // _text must not be longer than the number of info boxes, and _globos must be at least
-            // as long as the boxes picked.
+            // _globos must be at least as long as the boxes picked.
             if (infoBoxesAnimator[i].GetCurrentAnimatorStateInfo(0).IsName(stateName_Vacio))
             {
                 infoBoxesAUsarAnimator.Add(infoBoxesAnimator[i]);

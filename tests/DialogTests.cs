@@ -283,7 +283,7 @@ public class DialogTests
     }
 
     [Fact]
-    public void TheTimedDialogScreenSkipsABusyBalloonAndShowsEveryText()
+    public void BothDialogScreensSkipABusyBalloonAndShowEveryText()
     {
         Player.Reset();
         GameObject go = Host.Make("DialogSystemManager");
@@ -301,5 +301,11 @@ public class DialogTests
         globos[2].GetComponent<Animator>().Play("Vacio");
         m.SetInfoBoxes(new[] { "R1", "R2" }, new BloqueInfo.TipoGlobo[2]);
         Assert.Equal(new[] { "R1", "R2" }, globos.Skip(1).Select(g => g.GetChild(0).GetComponent<Text>().text));
+
+        DialogSystemController c = go.AddComponent<DialogSystemController>();
+        c.infoBallons = new Sprite[3];
+        c.Set("infoBoxesAnimator", globos.Select(g => g.GetComponent<Animator>()).ToList());
+        c.SetInfoBoxes(new[] { "C1", "C2" }, new BloqueInfo.TipoGlobo[2]);
+        Assert.Equal(new[] { "C1", "C2" }, globos.Skip(1).Select(g => g.GetChild(0).GetComponent<Text>().text));
     }
 }
