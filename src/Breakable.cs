@@ -118,9 +118,11 @@ public class Breakable : MonoBehaviour, IInteractive {
 			// Pushes are horizontal only. Example: piece (3,2,0), player (0,1,0) gives direction
 			// (3,0,0) and force (1500,0,0). The piece is higher, so elevation is -1 and torque is
 			// (0,0,-3000).
-			Vector3 direction = pieces[i].transform.position - _patobox.transform.position;
+			// With no player (a rolling object broke it) pieces are pushed away from the prop itself.
+			Vector3 origin = _patobox != null ? _patobox.transform.position : transform.position;
+			Vector3 direction = pieces[i].transform.position - origin;
 
-			float elevation = pieces[i].transform.position.y <= _patobox.transform.position.y ? 1 : -1;
+			float elevation = pieces[i].transform.position.y <= origin.y ? 1 : -1;
 			direction = new Vector3(direction.x, 0, direction.z);
 
 
