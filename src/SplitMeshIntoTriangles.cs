@@ -11,7 +11,13 @@ public class SplitMeshIntoTriangles : MonoBehaviour, IInteractive
 	/// </summary>
 	public void PlayInteractive(Patobox3DController _patobox)
 	{
-		_patobox.interactiveTouching = null;
+		// No player when a rolling object nobody pushed hits it; only the explosion then scatters the fragments.
+		Vector3 origin = transform.position;
+		if (_patobox != null)
+		{
+			_patobox.interactiveTouching = null;
+			origin = _patobox.transform.position;
+		}
 		GetComponent<Collider>().enabled = false;
 		MeshFilter meshFilter = GetComponent<MeshFilter>();
 		MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
@@ -52,7 +58,7 @@ public class SplitMeshIntoTriangles : MonoBehaviour, IInteractive
 				bc.isTrigger = true;
 				Rigidbody rb = go.AddComponent<Rigidbody>();
 				rb.AddExplosionForce(100f, transform.position, 30f);
-				rb.AddForce(new Vector3(transform.position.x - _patobox.transform.position.x, 0, transform.position.z - _patobox.transform.position.z)*50f);
+				rb.AddForce(new Vector3(transform.position.x - origin.x, 0, transform.position.z - origin.z)*50f);
 				// Each fragment lives 5 to 10 seconds.
 				Destroy(go, 5f + UnityEngine.Random.Range(0f,5f));
 			}

@@ -255,4 +255,28 @@ public class BreakablesTests
         Assert.True(breakables[0] == null);
         Assert.Equal("LEFT TO BREAK: 3", floor.leftToBreakText.text);
     }
+
+    [Fact]
+    public void ABallThePlayerNeverPushedBreaksWhatItIsKnockedInto()
+    {
+        TestFloor.Scene();
+        Breakable prop = MakeBreakable(null, new Vector3(0, 0, 5));
+        GameObject jarron = Host.Make("Jarron");
+        jarron.AddComponent<BoxCollider>();
+        jarron.AddComponent<MeshRenderer>().materials = new[] { new Material() };
+        jarron.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[3], normals = new Vector3[3], uv = new Vector2[3], triangles = new[] { 0, 1, 2 } };
+        jarron.AddComponent<SplitMeshIntoTriangles>();
+        jarron.SetActive(true);
+        GameObject ball = Host.Make("Billar");
+        ball.AddComponent<BoxCollider>();
+        ball.AddComponent<AudioSource>();
+        ball.AddComponent<SillaRodante>().Set("rb", ball.AddComponent<Rigidbody>()).GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 1);
+        ball.SetActive(true);
+        Player.Run(0.2f);
+
+        foreach (Collider hit in new[] { prop.GetComponent<Collider>(), jarron.GetComponent<Collider>() }) ball.GetComponent<SillaRodante>().Call("OnCollisionEnter", new Collision { collider = hit });
+        Player.Frame();
+        Assert.True(prop == null && jarron == null);
+        Assert.Single(Object.FindObjectsOfType<MeshFilter>(), f => f.name == "Triangle 0");
+    }
 }
