@@ -104,9 +104,9 @@ public class CameraRaycast : MonoBehaviour
     private void UpdateClippingPlanes()
     {
         z = camera.nearClipPlane;
-        // fieldOfView is in degrees; dividing by 3.41 yields the tangent argument as used here,
-        // e.g. 60 gives tan(17.6).
-        x = Mathf.Tan(camera.fieldOfView / 3.41f) * z;
+        // fieldOfView is the vertical angle in degrees: the tangent of its half, in radians, gives
+        // the half-height and times the aspect the half-width, e.g. 60 at 16:9 gives 0.58 * 1.78.
+        x = Mathf.Tan(camera.fieldOfView * Mathf.PI / 360f) * z * camera.aspect;
         y = x / camera.aspect;
         // Corners are built from this camera's rotation but placed around the reference transform,
         // so they track where the camera wants to be.

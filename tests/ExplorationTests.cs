@@ -235,5 +235,14 @@ public class ExplorationTests
         wall.GetComponent<BoxCollider>().enabled = false;
         Player.Run(1f);
         Assert.Equal(-10f, camera.transform.localPosition.z, 2);
+
+        // A post just beside the near plane (60 degrees, 16:9: corners at x = 0.31) leaves the camera out.
+        GameObject post = Host.Make("post");
+        post.layer = LayerMask.NameToLayer("Wall");
+        post.transform.position = new Vector3(0.75f, 0, -9);
+        post.AddComponent<BoxCollider>().size = new Vector3(0.5f, 20, 0.5f);
+        post.SetActive(true);
+        Player.Run(1f);
+        Assert.Equal(-10f, camera.transform.localPosition.z, 2);
     }
 }
