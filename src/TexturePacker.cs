@@ -5,6 +5,7 @@ public class TexturePacker : MonoBehaviour
 
     #region Variables
     public Texture2D[] atlasTextures;
+    public Texture2D atlas;
 
     public Rect[] rects;
     #endregion
@@ -13,10 +14,10 @@ public class TexturePacker : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Texture2D tex = new Texture2D(8192, 8192);
+        atlas = new Texture2D(8192, 8192);
         // Packs with 2 px padding into at most 8192 px a side. rects[i] is the UV rectangle of
         // atlasTextures[i].
-        rects = tex.PackTextures(atlasTextures, 2, 8192);
+        rects = atlas.PackTextures(atlasTextures, 2, 8192);
     }
     #endregion
 

@@ -54,5 +54,6 @@ public class EngineScriptsTests
         Assert.True(check.CheckForJoystick(JoystickCheck.Joystick.Xbox360));
         Assert.Same(lightsOn, tile.material);
         Assert.Equal(2, packer.rects.Length);
+        Assert.Equal(64f, packer.rects[0].width * packer.atlas.width, 1);
     }
 }
