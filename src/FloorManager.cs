@@ -294,7 +294,7 @@ public class FloorManager : MonoBehaviour {
             canvasMinigameRompibles.SetActive(false);
         }
         countdown--;
-        if (countdown <= 0)
+        if (countdown == 0)
         {
             countdownText.text = gogogo;
             countdownAnim.SetTrigger(fadeOut);

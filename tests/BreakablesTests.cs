@@ -187,6 +187,8 @@ public class BreakablesTests
         Assert.Equal("LEFT TO BREAK: 4", floor.leftToBreakText.text);
         Player.Run(1f);
         Assert.Equal("TIME UP!", floor.countdownText.text);
+        floor.DecreaseCountdown(); // a countdown call after zero, as an animation event on the manager would make
+        Assert.False(floor.minigameIsActive || floor.countdownText.gameObject.activeSelf);
         Player.Run(2.5f);
         Assert.True(dialog.enabled && !floor.gameObject.activeSelf);
     }
