@@ -197,8 +197,7 @@ public class FloorManager : MonoBehaviour {
                     comboCount = 0;
                 }
             }
-            
-            if (ongoingCombo && minigameIsActive)
+            else if (ongoingCombo && minigameIsActive)
             {
                 StartCoroutine(SubtractCombo());
             }
