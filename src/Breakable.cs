@@ -111,7 +111,8 @@ public class Breakable : MonoBehaviour, IInteractive {
 		for (int i = 0; i < pieces.Count; i++)
 		{
 			pieces[i].constraints = ~RigidbodyConstraints.FreezeAll;
-			if (GetComponent<EventObject>() != null)
+			// The event goes out once per break, with the first piece.
+			if (i == 0 && GetComponent<EventObject>() != null)
 			{
 				GetComponent<EventObject>().SentEvent();
 			}
