@@ -12,7 +12,7 @@ public class PropsPhysics : MonoBehaviour
 		{
 			print ("Trigger patobox");
 			// Pushes the prop away from the player, flat, with a 0.5 impulse.
-			Vector3 dir = other.transform.localPosition - this.transform.localPosition;
+			Vector3 dir = other.transform.position - this.transform.position;
 			dir = -dir.normalized;
 			dir = new Vector3(dir.x, 0, dir.z);
 			GetComponent<Rigidbody>().AddForce(dir*force, ForceMode.Impulse);
