@@ -88,8 +88,8 @@ public class SplitMeshIntoTriangles : MonoBehaviour, IInteractive
 			AudioSource audioPlayer = player.AddComponent<AudioSource>();
 			audioPlayer.clip = myAudio.clip;
 			audioPlayer.Play();
-			Destroy(player, 5f);
 		}
+		Destroy(player, 5f);
 		Destroy(this.gameObject);
 	}
 	public void InteractMsg(bool _value, Patobox3DController _patobox){}
