@@ -60,7 +60,9 @@ public class SplitMeshIntoTriangles : MonoBehaviour, IInteractive
 				rb.AddExplosionForce(100f, transform.position, 30f);
 				rb.AddForce(new Vector3(transform.position.x - origin.x, 0, transform.position.z - origin.z)*50f);
 				// Each fragment lives 5 to 10 seconds.
-				Destroy(go, 5f + UnityEngine.Random.Range(0f,5f));
+				float lifetime = 5f + UnityEngine.Random.Range(0f,5f);
+				Destroy(go, lifetime);
+				Destroy(m, lifetime);
 			}
 		}
 		meshRenderer.enabled = false;
