@@ -197,8 +197,7 @@ public class FloorManager : MonoBehaviour {
                     comboCount = 0;
                 }
             }
-            
-            if (ongoingCombo && minigameIsActive)
+            else if (ongoingCombo && minigameIsActive)
             {
                 StartCoroutine(SubtractCombo());
             }
@@ -294,7 +293,7 @@ public class FloorManager : MonoBehaviour {
             canvasMinigameRompibles.SetActive(false);
         }
         countdown--;
-        if (countdown <= 0)
+        if (countdown == 0)
         {
             countdownText.text = gogogo;
             countdownAnim.SetTrigger(fadeOut);
