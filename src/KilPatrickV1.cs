@@ -176,7 +176,7 @@ public class KilPatrickV1 : Enemy {
     }
 
     public void AnimationDefenseEnded() {
-		RunStateAnimation(States.KillPatrick_Idle.ToString());
+		ReturnToIdleState();
     }
 
 	public void AnimationCounterEnded() {

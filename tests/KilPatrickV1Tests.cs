@@ -116,4 +116,15 @@ public class KilPatrickV1Tests
         Player.Run(6f);
         Assert.Equal(new[] { "Intro2" }, r.cargadas);
     }
+
+    [Fact]
+    public void ABlockThatOutlastsTheWaitStillLetsItAttackAfterwards()
+    {
+        Escena(100);
+        r.Golpe();                                             // one punch while it waits to attack
+        Assert.NotNull(Estado(defensas));
+        Player.Run(3f);                                        // the block clip outlasts the 2-3 s wait
+        Ring.Evento(kil, "AnimationDefenseEnded");
+        Ring.Hasta(() => Estado(ataques) != null, () => Clip(), 600);
+    }
 }
