@@ -290,7 +290,7 @@ public class KilPatrickV1 : Enemy {
                 currentGolpes ++;
                 // Dizziness ends early after four extra hits, so one dizzy window can't be farmed
                 // indefinitely. DizzyOff is cancelled first so it doesn't run twice.
-                if (currentGolpes >= 4) {
+                if (currentGolpes >= 4 && imDizzy) {
                     iCanTakeDamage = false;
                     activeSequence.Vulnerable = false;
                     CancelInvoke("DizzyOff");

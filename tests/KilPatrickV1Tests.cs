@@ -127,4 +127,15 @@ public class KilPatrickV1Tests
         Ring.Evento(kil, "AnimationDefenseEnded");
         Ring.Hasta(() => Estado(ataques) != null, () => Clip(), 600);
     }
+
+    [Fact]
+    public void AFourthDizzyHitThatEndsTheNormalPhaseStillStartsTheIntermission()
+    {
+        Escena(50);
+        Ring.Hasta(() => Estado(ataques) != null && Ventana, () => Clip(), 100000);
+        for (int i = 0; i < 5; i++) { r.Golpe(); Clip(); }    // the window's hit, then four into the dizzy loop
+        Assert.Equal("Angry", Status);
+        Player.Run(4f);
+        Assert.True(r.drogas.activeSelf);
+    }
 }
