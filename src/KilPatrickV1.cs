@@ -644,6 +644,7 @@ public class KilPatrickV1 : Enemy {
         }
         else if (myStatus == Enemystate.Angry) {
             StopCoroutine(sequenceCorutina);
+            CancelInvoke("ReturnToIdleState");
             CancelInvoke("DizzyOff");
             imDizzy = false;
             imDead = true;

@@ -138,4 +138,18 @@ public class KilPatrickV1Tests
         Player.Run(4f);
         Assert.True(r.drogas.activeSelf);
     }
+
+    [Fact]
+    public void TheKillingBlowInAVulnerableWindowKeepsItOutOfIdleUntilItDies()
+    {
+        Escena(10);
+        Ring.Hasta(() => Status == "Angry", Pelea, 100000);
+        Clip();
+        Player.Run(25f);                                       // the intermission
+        kil.life = 10;
+        Ring.Hasta(() => Estado(ataques) != null && Ventana, () => Clip(), 100000);
+        r.Golpe();
+        Clip();
+        Ring.Hasta(() => En("KillPatrick_Death"), () => { Assert.False(En("KillPatrick_Idle")); Player.Frame(); }, 120);
+    }
 }
