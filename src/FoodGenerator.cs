@@ -168,6 +168,7 @@ public class FoodGenerator : MonoBehaviour
         malos = total / 2;
 
         comidas.Clear();
+        eventos.Clear();
 
         for (int i = 0; i < total - malos; i++)
         {

@@ -251,4 +251,21 @@ public class PizzicanatraTests
         for (int i = 0; i < 6; i++) { Assert.Equal("Pizzi_Vomita", State()); Call(pizzi, "CheckLoopsVomita"); }
         Assert.Equal("Pizzi_Idle_Back", State());
     }
+
+    // The items of the drop sequence now queued; and frames until ProcesaSecuencia ends and builds the next round.
+    static List<NombreComida> Ronda(FoodGenerator gen) { return ((List<FoodGenEvent>)gen.Get("eventos")).SelectMany(e => e.comida).ToList(); }
+    static void SiguienteRonda(FoodGenerator gen)
+    {
+        object s = gen.Get("procesadorS");
+        for (int n = 0; gen.Get("procesadorS") == s; n++) { Assert.True(n < 60 * 120, "no next round"); Player.Frame(); }
+    }
+
+    [Fact]
+    public void EachEndlessRoundDropsFiftyItemsNotTheEarlierRoundsAgain()
+    {
+        Fight(false); Phase1();
+        Player.Run(1.1f);                                      // ReiniciaComida: the first round
+        SiguienteRonda(pizzi.foodGen);
+        Assert.Equal(50, Ronda(pizzi.foodGen).Count);
+    }
 }
