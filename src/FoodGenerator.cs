@@ -169,6 +169,8 @@ public class FoodGenerator : MonoBehaviour
 
         comidas.Clear();
         eventos.Clear();
+        // A recipe round leaves its spoilers in the bad list; endless mode's bad half is only the rat and the sock.
+        ingredientesMalos.Clear(); ingredientesMalos.Add(NombreComida.Rata); ingredientesMalos.Add(NombreComida.Calcetin);
 
         for (int i = 0; i < total - malos; i++)
         {

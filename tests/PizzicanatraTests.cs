@@ -268,4 +268,15 @@ public class PizzicanatraTests
         SiguienteRonda(pizzi.foodGen);
         Assert.Equal(50, Ronda(pizzi.foodGen).Count);
     }
+
+    [Fact]
+    public void AfterARecipeRoundTheEndlessBadHalfIsOnlyRatsAndSocks()
+    {
+        Fight(false);
+        FoodGenerator gen = pizzi.foodGen;
+        gen.porcentajeExtraSpawn = 4; gen.factorBueno = 0.5f;
+        gen.CreaComida();
+        SiguienteRonda(gen);
+        Assert.Equal(25, Ronda(gen).Count(n => n == NombreComida.Rata || n == NombreComida.Calcetin));
+    }
 }
