@@ -447,7 +447,7 @@ public class FoodGenerator : MonoBehaviour
 
     public void Place(NombreComida nombre)
     {
-        if(nombre != NombreComida.Calcetin && nombre != NombreComida.Rata)
+        if(!ingredientesMalos.Contains(nombre))
         {
             if(pizzicanatra.GetEstado() == PizziEstados.Cocinando)
             {

@@ -279,4 +279,18 @@ public class PizzicanatraTests
         SiguienteRonda(gen);
         Assert.Equal(25, Ronda(gen).Count(n => n == NombreComida.Rata || n == NombreComida.Calcetin));
     }
+
+    [Fact]
+    public void AGoodItemOffTheRecipePlacedInARecipeRoundIsAMistake()
+    {
+        Fight(false);
+        FoodGenerator gen = pizzi.foodGen;
+        gen.CreaComida();
+        List<NombreComida> receta = (List<NombreComida>)gen.Get("ingredientesPlatillo");
+        Food f = Catch(new[] { NombreComida.Queso, NombreComida.Tomate, NombreComida.Carne, NombreComida.Zanahoria }.First(n => !receta.Contains(n)));
+        Punch(false);
+        Call(f, "Apaga", 0);
+        Assert.Equal(0, gen.foodCounter);
+        Assert.Equal(PizziEstados.Enojado, pizzi.GetEstado());
+    }
 }
