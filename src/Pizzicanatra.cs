@@ -169,6 +169,7 @@ public class Pizzicanatra : MonoBehaviour
 								 	loopsGolpe = 3;
 								 	myAnimator.SetInteger (nameIntLoops, loopsGolpe);
 						 	} else {
+								 CancelInvoke (ChecaDizzyMetodo);
 								 Invoke (ChecaDizzyMetodo, 5f);
 						 	}
 				} else if (myAnimator.GetCurrentAnimatorStateInfo (0).IsName (animDizzy)) {
