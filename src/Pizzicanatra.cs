@@ -206,6 +206,7 @@ public class Pizzicanatra : MonoBehaviour
 								 	loopsGolpe = 3;
 								 	myAnimator.SetInteger (nameIntLoops, loopsGolpe);
 								 	life -= damageNormal;
+								 	ChecaCrit ();
 						 	} else if (temp == 2) {
 								 	// The counter animation is picked to match the side of the
 								 	// player's punch.
