@@ -168,6 +168,9 @@ public class FoodGenerator : MonoBehaviour
         malos = total / 2;
 
         comidas.Clear();
+        eventos.Clear();
+        // A recipe round leaves its spoilers in the bad list; endless mode's bad half is only the rat and the sock.
+        ingredientesMalos.Clear(); ingredientesMalos.Add(NombreComida.Rata); ingredientesMalos.Add(NombreComida.Calcetin);
 
         for (int i = 0; i < total - malos; i++)
         {
@@ -444,7 +447,7 @@ public class FoodGenerator : MonoBehaviour
 
     public void Place(NombreComida nombre)
     {
-        if(nombre != NombreComida.Calcetin && nombre != NombreComida.Rata)
+        if(!ingredientesMalos.Contains(nombre))
         {
             if(pizzicanatra.GetEstado() == PizziEstados.Cocinando)
             {

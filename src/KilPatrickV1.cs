@@ -176,7 +176,7 @@ public class KilPatrickV1 : Enemy {
     }
 
     public void AnimationDefenseEnded() {
-		RunStateAnimation(States.KillPatrick_Idle.ToString());
+		ReturnToIdleState();
     }
 
 	public void AnimationCounterEnded() {
@@ -290,7 +290,7 @@ public class KilPatrickV1 : Enemy {
                 currentGolpes ++;
                 // Dizziness ends early after four extra hits, so one dizzy window can't be farmed
                 // indefinitely. DizzyOff is cancelled first so it doesn't run twice.
-                if (currentGolpes >= 4) {
+                if (currentGolpes >= 4 && imDizzy) {
                     iCanTakeDamage = false;
                     activeSequence.Vulnerable = false;
                     CancelInvoke("DizzyOff");
@@ -644,6 +644,7 @@ public class KilPatrickV1 : Enemy {
         }
         else if (myStatus == Enemystate.Angry) {
             StopCoroutine(sequenceCorutina);
+            CancelInvoke("ReturnToIdleState");
             CancelInvoke("DizzyOff");
             imDizzy = false;
             imDead = true;

@@ -169,6 +169,7 @@ public class Pizzicanatra : MonoBehaviour
 								 	loopsGolpe = 3;
 								 	myAnimator.SetInteger (nameIntLoops, loopsGolpe);
 						 	} else {
+								 CancelInvoke (ChecaDizzyMetodo);
 								 Invoke (ChecaDizzyMetodo, 5f);
 						 	}
 				} else if (myAnimator.GetCurrentAnimatorStateInfo (0).IsName (animDizzy)) {
@@ -205,6 +206,7 @@ public class Pizzicanatra : MonoBehaviour
 								 	loopsGolpe = 3;
 								 	myAnimator.SetInteger (nameIntLoops, loopsGolpe);
 								 	life -= damageNormal;
+								 	ChecaCrit ();
 						 	} else if (temp == 2) {
 								 	// The counter animation is picked to match the side of the
 								 	// player's punch.

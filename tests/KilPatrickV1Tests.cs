@@ -116,4 +116,40 @@ public class KilPatrickV1Tests
         Player.Run(6f);
         Assert.Equal(new[] { "Intro2" }, r.cargadas);
     }
+
+    [Fact]
+    public void ABlockThatOutlastsTheWaitStillLetsItAttackAfterwards()
+    {
+        Escena(100);
+        r.Golpe();                                             // one punch while it waits to attack
+        Assert.NotNull(Estado(defensas));
+        Player.Run(3f);                                        // the block clip outlasts the 2-3 s wait
+        Ring.Evento(kil, "AnimationDefenseEnded");
+        Ring.Hasta(() => Estado(ataques) != null, () => Clip(), 600);
+    }
+
+    [Fact]
+    public void AFourthDizzyHitThatEndsTheNormalPhaseStillStartsTheIntermission()
+    {
+        Escena(50);
+        Ring.Hasta(() => Estado(ataques) != null && Ventana, () => Clip(), 100000);
+        for (int i = 0; i < 5; i++) { r.Golpe(); Clip(); }    // the window's hit, then four into the dizzy loop
+        Assert.Equal("Angry", Status);
+        Player.Run(4f);
+        Assert.True(r.drogas.activeSelf);
+    }
+
+    [Fact]
+    public void TheKillingBlowInAVulnerableWindowKeepsItOutOfIdleUntilItDies()
+    {
+        Escena(10);
+        Ring.Hasta(() => Status == "Angry", Pelea, 100000);
+        Clip();
+        Player.Run(25f);                                       // the intermission
+        kil.life = 10;
+        Ring.Hasta(() => Estado(ataques) != null && Ventana, () => Clip(), 100000);
+        r.Golpe();
+        Clip();
+        Ring.Hasta(() => En("KillPatrick_Death"), () => { Assert.False(En("KillPatrick_Idle")); Player.Frame(); }, 120);
+    }
 }
