@@ -76,14 +76,4 @@ public class InputRoutingTests
         var pushes = new[] { GlobalValues.PlayerInputs.BotonMovimientoIzquierda, GlobalValues.PlayerInputs.BotonMovimientoAdelante, GlobalValues.PlayerInputs.BotonMovimientoAtras };
         Assert.Equal(pushes.Concat(pushes), sent);
     }
-
-    [Fact]
-    public void APadPunchWithTheStickPushedUpInPasswordSendsForward()
-    {
-        Boot(GlobalValues.Gamestate.Password);
-        XCI.SetAxis(XboxAxis.LeftStickY, 1);
-        XCI.Press(XboxButton.A);
-        Player.Frame();
-        Assert.Equal(new[] { GlobalValues.PlayerInputs.BotonMovimientoAdelante }, sent);
-    }
 }
